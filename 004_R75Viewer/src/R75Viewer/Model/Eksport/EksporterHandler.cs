@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using R75Viewer.Model;
+using R75Viewer.Model.Felter;
+
+namespace R75Viewer.Model.Eksport
+{
+    public class EksporterHandler
+    {
+        private readonly List<SekvensIndholdElement> _elementer = new List<SekvensIndholdElement>();
+
+        public void AddRange(IEnumerable<SekvensIndholdElement> elements)
+        {
+            _elementer.AddRange(elements);
+        }
+
+        public void Add(SekvensIndholdElement element)
+        {
+            _elementer.Add(element);
+        }
+
+        internal XDocument BuildExportDocument()
+        {
+            //Opbyg XML
+            var document = XDocument.Parse(
+            "<?xml version=\"1.0\" encoding=\"utf-8\" ?>" +
+            "<r75imp:R75Import version=\"1.0\"" +
+            " xmlns:r75imp=\"http://www.rallara.dk/xsd/r75import\"" +
+            " xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"" +
+            " xsi:schemaLocation=\"http://www.rallara.dk/xsd/r75import R75Import.xsd\"/>");
+            var root = document.Element(R75Document.R75imp + "R75Import");
+
+            foreach (var sekvens in _elementer)
+            {
+                var sekvensNode = new XElement(R75Document.R75imp + "Sekvens",
+                                               new XAttribute("id", sekvens.ID),
+                                               new XAttribute("gruppe", sekvens.Gruppe)
+                );
+
+                root.Add(sekvensNode);
+
+                var sekvensIdentifikasjon = new XElement(R75Document.R75imp + "SekvensIdentifikation");
+                sekvensNode.Add(sekvensIdentifikasjon);
+
+                var identifikationsText = new XElement(R75Document.R75imp + "IdentifikationsText");
+                sekvensIdentifikasjon.Add(identifikationsText);
+
+                var identifikationer = new XElement(R75Document.R75imp + "Identifikationer");
+                sekvensIdentifikasjon.Add(identifikationer);
+
+                var referencer = new XElement(R75Document.R75imp + "Referencer");
+                sekvensIdentifikasjon.Add(referencer);
+
+                var markeringer = new XElement(R75Document.R75imp + "Markeringer");
+                sekvensIdentifikasjon.Add(markeringer);
+
+                var datoer = new XElement(R75Document.R75imp + "Datoer");
+                sekvensIdentifikasjon.Add(datoer);
+
+                var identifikationer_text = new StringBuilder();
+
+                foreach (var element in sekvens.IdentitetsElementer)
+                {
+                    if (element is IdentifikationData)
+                    {
+                        identifikationer.Add(element.OpretEksportElement());
+                        if (identifikationer_text.Length > 0)
+                        {
+                            identifikationer_text.Append(" ");
+                        }
+                        identifikationer_text.Append(element.IdentifikationsText());
+                    }
+                    if (element is ReferenceData)
+                    {
+                        referencer.Add(element.OpretEksportElement());
+                        if (identifikationer_text.Length > 0)
+                        {
+                            identifikationer_text.Append(" ");
+                        }
+                        identifikationer_text.Append(element.IdentifikationsText());
+                    }
+                    if (element is MarkeringData)
+                    {
+                        markeringer.Add(element.OpretEksportElement());
+                        if (identifikationer_text.Length > 0)
+                        {
+                            identifikationer_text.Append(" ");
+                        }
+                        identifikationer_text.Append(element.IdentifikationsText());
+                    }
+                    if (element is PeriodeData)
+                    {
+                        datoer.Add(element.OpretEksportElement());
+                        if (identifikationer_text.Length > 0)
+                        {
+                            identifikationer_text.Append(" ");
+                        }
+                        identifikationer_text.Append(element.IdentifikationsText());
+                    }
+                }
+
+                identifikationsText.Value = identifikationer_text.ToString();
+
+                var felter = new XElement(R75Document.R75imp + "Felter");
+                sekvensNode.Add(felter);
+
+                foreach (var element in sekvens.DataElementer.Where(elm => elm.Valgt))
+                {
+                    if (element.Valgt)
+                    {
+                        var eksportFelt = new XElement(R75Document.R75imp + "Felt",
+                                                       new XAttribute("navn", element.Felt ?? ""),
+                                                       new XAttribute("spec", element.Spec ?? ""));
+                        eksportFelt.Add(element.OpretEksportElement());
+                        felter.Add(eksportFelt);
+                    }
+                }
+            }
+
+            return document;
+        }
+
+        public void Eksporter(string path)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            var document = BuildExportDocument();
+            document.Save(path);
+        }
+    }
+}
