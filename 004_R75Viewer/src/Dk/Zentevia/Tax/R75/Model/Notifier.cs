@@ -2,10 +2,12 @@ using System;
 
 namespace Dk.Zentevia.Tax.R75.Model
 {
-    public interface INotifier<in TArgs>
-    {
-        void Notify(TArgs args);
-    }
+    /// <summary>
+    /// Event signature used when a report element changes.
+    /// </summary>
+    public delegate void ElementChangedEventHandler( object sender, ElementChangeEventArgs e );
+
+    public delegate void NotifyEventHandler<in TArgs>( TArgs e );
 
     public class Notifier<TArgs> : INotifier<TArgs>
     {

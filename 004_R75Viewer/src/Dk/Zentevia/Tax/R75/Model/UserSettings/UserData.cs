@@ -7,6 +7,7 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
     public class UserData
     {
         private static readonly ILog Log = LogManager.GetLogger(typeof(UserData));
+        public const string VaerdipapirLicensTypeText = "V";
 
         /// <summary>
         /// CprNummer and UserCertificate stay null until they are set. Year and
@@ -29,6 +30,10 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
         public bool UseProductionEnvironment { get; set; }
 
         public X509Certificate2 UserCertificate { get; set; }
+
+        public bool AnvendLicens { get; set; }
+
+        public string LicensType { get; set; }
         
         /// <summary>
         /// Text that is not a number, or does not fit an int, falls back to 4194304 (4 × 1024 ×

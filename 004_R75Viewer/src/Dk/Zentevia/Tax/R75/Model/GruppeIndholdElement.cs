@@ -1,9 +1,9 @@
 using System.Linq;
 using System.Xml.Linq;
-using R75Viewer.Model.UserSettings;
-using R75Viewer.Model.UserSettings.Users;
+using Dk.Zentevia.Tax.R75.Model.UserSettings;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model
 {
     public class GruppeIndholdElement : IndholdElement
     {
@@ -27,13 +27,13 @@ namespace R75Viewer.Model
             {
                 var sekvens = new SekvensIndholdElement(this, element_container);
                 var gruppe = FindGruppe(sekvens.GruppeNavn);
-                gruppe.Indeks.Add(sekvens);
+                gruppe.IndholdElements.Add(sekvens);
             }
         }
 
         private GruppeIndholdElement FindGruppe(string name)
         {
-            var result = (GruppeIndholdElement)(Indeks.FirstOrDefault(i => i.Tekst == name));
+            var result = (GruppeIndholdElement)(IndholdElements.FirstOrDefault(i => i.Tekst == name));
             if (result == null)
             {
                 result = new GruppeIndholdElement(this, name);
@@ -124,7 +124,7 @@ namespace R75Viewer.Model
         public override void Accept(IIndholdElementVisitor visitor)
         {
             visitor.Visit(this);
-            foreach (var indholdElement in Indeks)
+            foreach (var indholdElement in IndholdElements)
             {
                 indholdElement.Accept(visitor);
             }

@@ -1,9 +1,10 @@
 using System;
 using System.Text;
 using System.Xml.Linq;
-using R75Viewer.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.DataElementer.Periode;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 {
 	public class PeriodeData : DataElement
 	{
@@ -210,7 +211,7 @@ namespace R75Viewer.Model
 			get { return ""; }
 		}
 
-		public override void Accept(IDataElementVisitor visitor)
+		internal override void Accept(IDataElementVisitor visitor)
 		{
 			visitor.Visit(this);
 		}

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
-using R75Viewer.Model.UserSettings;
-using R75Viewer.Model.UserSettings.Users;
+using Dk.Zentevia.Tax.R75.Model.UserSettings;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model
 {
     public abstract class IndholdElement : IAcceptVisit<IIndholdElementVisitor>
     {
@@ -19,8 +18,17 @@ namespace R75Viewer.Model
             return Parent.GetCprnr();
         }
 
-        public delegate void ElementChangedEventHandler(object sender, ElementChangeEventArgs e);
-        public event ElementChangedEventHandler Changed;
+        /// <summary>
+        /// What a notification reports: ForbrugUnread when a data element of a sequence changed,
+        /// Valgt when the selection changed.
+        /// </summary>
+        public enum ChangeIn
+        {
+            ForbrugUnread,
+            Valgt
+        }
+
+        public INotifier<ChangeIn> Notifier { get; set; }
         protected bool IsValgtProtected = false;
 
         protected IndholdElement(IndholdElement parent)
@@ -31,9 +39,9 @@ namespace R75Viewer.Model
         // Bubbling event, indicates whether any changes has occured at a lower level.
         protected void OnChanged(bool contentsChanged)
         {
-            if (Changed != null)
+            if (Notifier != null)
             {
-                Changed(this, new ElementChangeEventArgs() { ContentsChanged = contentsChanged });
+                Notifier.Notify(contentsChanged ? ChangeIn.ForbrugUnread : ChangeIn.Valgt);
                 if (Parent != null)
                 {
                     Parent.OnChanged(contentsChanged);
@@ -145,7 +153,7 @@ namespace R75Viewer.Model
             }
         }
 
-        public List<IndholdElement> Indeks { get { return _indeks; } }
+        public List<IndholdElement> IndholdElements { get { return _indeks; } }
 
         public virtual bool Valgt
         {
@@ -258,7 +266,7 @@ namespace R75Viewer.Model
                 {
                     _dontMap = true;
 
-                    foreach (var i in this.Indeks)
+                    foreach (var i in this.IndholdElements)
                     {
                         if (!i.DontMap)
                         {

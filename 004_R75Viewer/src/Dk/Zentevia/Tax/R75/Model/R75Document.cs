@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using R75Viewer.Model.DataElementer;
-using R75Viewer.Model.Dato;
-using R75Viewer.Model.Mappings;
+using Dk.Zentevia.Tax.R75.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
+using Dk.Zentevia.Tax.R75.Model.Mappings;
 using log4net;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model
 {
     /// <summary>
     /// Root of the content tree for one reply document; holds the parsed answer header and, when
@@ -19,11 +19,22 @@ namespace R75Viewer.Model
         /// <summary>
         /// Shared by all documents; AcceptDataVisitor refuses to run while it is null.
         /// </summary>
-        public static R75Mapping Mapping { get; set; }
+        internal static R75Mapping Mapping { get; set; }
 
         public R75Document()
             : base(null)
         {
+        }
+
+        /// <summary>
+        /// The document's data elements are mapped with the given mapping.
+        /// </summary>
+        internal R75Document(R75Mapping mapping, string xml)
+            : base(null)
+        {
+            Mapping = mapping;
+            _xmlData = xml;
+            Initialize();
         }
 
         /// <summary>
@@ -126,7 +137,7 @@ namespace R75Viewer.Model
         public override void Accept(IIndholdElementVisitor visitor)
         {
             visitor.Visit(this);
-            foreach (var element in Indeks)
+            foreach (var element in IndholdElements)
             {
                 element.Accept(visitor);
             }
@@ -144,7 +155,7 @@ namespace R75Viewer.Model
         {
             get
             {
-                return IndholdElements.FindSekvensIndholdElementsRecursive(Indeks);
+                return Model.IndholdElements.FindSekvensIndholdElementsRecursive(IndholdElements);
             }
         }
 
@@ -178,10 +189,10 @@ namespace R75Viewer.Model
         }
         public IEnumerable<IndholdElement> AllChildElementsRecursive
         {
-            get { return IndholdElements.FindElements(Indeks, element => true); }
+            get { return Model.IndholdElements.FindElements(IndholdElements, element => true); }
         }
 
-        public void AcceptDataVisitor(IDataElementVisitor visitor)
+        internal void AcceptDataVisitor(IDataElementVisitor visitor)
         {
             if (Mapping == null)
             {

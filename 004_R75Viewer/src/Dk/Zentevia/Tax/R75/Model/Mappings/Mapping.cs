@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml.Linq;
 
-namespace R75Viewer.Model.Mappings
+namespace Dk.Zentevia.Tax.R75.Model.Mappings
 {
 	/// <summary>
 	/// The field name and its ordered rules, read from a Mapping element; a missing "felt"
@@ -24,7 +24,7 @@ namespace R75Viewer.Model.Mappings
 			}
 		}
 
-		public IEnumerable<Rule> Rules
+		internal IEnumerable<Rule> Rules
 		{
 			get
 			{

@@ -1,9 +1,10 @@
 using System.Linq;
 using System.Text;
 using System.Xml.Linq;
-using R75Viewer.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 {
 	public class KvantumData : DataElement
 	{
@@ -68,7 +69,7 @@ namespace R75Viewer.Model
 			get { return Maal + ""; }
 		}
 
-		public override void Accept(IDataElementVisitor visitor)
+		internal override void Accept(IDataElementVisitor visitor)
 		{
 			visitor.Visit(this);
 		}

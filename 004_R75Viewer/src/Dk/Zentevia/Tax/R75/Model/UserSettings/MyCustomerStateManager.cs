@@ -4,39 +4,44 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using R75Viewer.Model;
+using Dk.Zentevia.Tax.Common.Io;
 
 #endregion
 
-namespace R75Viewer.Model.UserSettings
+namespace Dk.Zentevia.Tax.R75.Model.UserSettings
 {
   /// <summary>
-  /// Holds one settings document per process. Every read and write does nothing until LoadSettings
-  /// has produced a root element.
+  /// Holds one settings document. Every read and write does nothing until LoadSettingsFrom has
+  /// produced a root element. The file work goes through the given file system.
   /// </summary>
-  public static class CustomerStateManager
+  internal class MyCustomerStateManager : ICustomerStateManager
   {
-    private static string certificateThumbPrint = "";
-    private static string docPath;
-    private static XDocument doc;
-    private static XElement root;
+    private readonly IFileSystem fileSystem;
+    private string docPath;
+    private XDocument doc;
+    private XElement root;
 
-    public static void LoadSettings(string path)
+    public MyCustomerStateManager(IFileSystem fileSystem)
+    {
+      this.fileSystem = fileSystem ?? throw new ArgumentNullException(nameof(fileSystem));
+    }
+
+    public void LoadSettingsFrom(string path)
     {
       docPath = path;
       // An empty path leaves any earlier document in place, and SaveSettings will never write.
       if (String.IsNullOrEmpty(docPath)) return;
       try
       {
-        if (File.Exists(path))
-          doc = XDocument.Load(path);
+        if (fileSystem.FileExists(path))
+          doc = fileSystem.LoadXDocFromFile(path);
         else
           doc = XDocument.Parse("<?xml version=\"1.0\" encoding=\"utf8-1\"?><UserSettings />");
         root = doc.Element("UserSettings");
       } catch (Exception) { }
     }
 
-    public static void Save(SekvensState state)
+    public void Save(SekvensState state)
     {
       if (root != null)
       {
@@ -52,7 +57,7 @@ namespace R75Viewer.Model.UserSettings
       }
     }
 
-    public static SekvensState Load(string id)
+    public SekvensState Load(string id)
     {
       if (root != null)
       {
@@ -63,7 +68,7 @@ namespace R75Viewer.Model.UserSettings
       return null;
     }
 
-    public static void SaveGroup(string group, bool deactivated)
+    public void SaveGroup(string group, bool deactivated)
     {
       if (root != null)
       {
@@ -76,42 +81,19 @@ namespace R75Viewer.Model.UserSettings
       }
     }
 
-    public static bool LoadGroup(string group)
+    public bool LoadGroup(string group)
     {
       return root != null && root.Elements("DeaktiveretGruppe").Any(e => (string)e.Attribute("id") == (group ?? ""));
     }
 
-    public static string CertificateThumbprint
-    {
-      get
-      {
-        // Before loading, this falls back to the value held in memory.
-        return root != null && root.Attribute("certificateThumbprint") != null ? root.Attribute("certificateThumbprint").Value : CustomerStateManager.certificateThumbPrint;
-      }
-      set
-      {
-        if (root != null)
-        {
-          if (root.Attribute("certificateThumbprint") != null) 
-            root.Attribute("certificateThumbprint").Value = value;
-          else
-            root.Add(new XAttribute("certificateThumbprint", value));
-          // Thumbprint changes are written at once, while section and group changes wait for an
-          // explicit SaveSettings.
-          SaveSettings();
-        }
-        CustomerStateManager.certificateThumbPrint = value;
-      }
-    }
-
-    public static void SaveSettings()
+    public void SaveSettings()
     {
       try
       {
         if (String.IsNullOrEmpty(docPath)) return;
         // Creates the folder so that the first save to a new location succeeds.
-        Directory.CreateDirectory(Path.GetDirectoryName(docPath));
-        doc.Save(docPath);
+        fileSystem.CreateDirectory(Path.GetDirectoryName(docPath));
+        fileSystem.WriteAllText(docPath, doc.ToString());
       } catch (Exception) { } 
     }
 

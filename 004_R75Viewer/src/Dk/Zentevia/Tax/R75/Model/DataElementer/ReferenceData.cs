@@ -1,7 +1,8 @@
 using System.Text;
 using System.Xml.Linq;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 {
     /// <summary>
     /// Indeholder refereceteksten der skal vises senere
@@ -72,7 +73,7 @@ namespace R75Viewer.Model
             get { return Tekst ?? ""; }
         }
 
-        public override void Accept(DataElementer.IDataElementVisitor visitor)
+        internal override void Accept(DataElementer.IDataElementVisitor visitor)
         {
             visitor.Visit(this);
         }

@@ -1,9 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
 
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model
 {
     /// <summary>
     /// Taxpayer master data at the root of a report, with one child element for each group
@@ -76,7 +77,7 @@ namespace R75Viewer.Model
         public override void Accept(IIndholdElementVisitor visitor)
         {
             visitor.Visit(this);
-            foreach (IndholdElement el in Indeks)
+            foreach (IndholdElement el in IndholdElements)
             {
                 el.Accept(visitor);
             }

@@ -1,4 +1,4 @@
-namespace R75Viewer
+namespace Dk.Zentevia.Tax.R75.Model
 {
     /// <summary>
     /// Group names and index codes for securities reports. Codes in these arrays are treated as

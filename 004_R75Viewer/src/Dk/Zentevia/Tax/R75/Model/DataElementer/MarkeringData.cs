@@ -1,8 +1,9 @@
 using System.Text;
 using System.Xml.Linq;
-using R75Viewer.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 {
 	public class MarkeringData : DataElement
 	{
@@ -65,7 +66,7 @@ namespace R75Viewer.Model
 			get { return Kode ?? ""; }
 		}
 
-		public override void Accept(IDataElementVisitor visitor)
+		internal override void Accept(IDataElementVisitor visitor)
 		{
 			visitor.Visit(this);
 		}

@@ -1,8 +1,9 @@
 using System.Text;
 using System.Xml.Linq;
-using R75Viewer.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 {
 	/// <summary>
 	/// Typed record for one identification entry: an identifier of one recognised type, names and
@@ -169,7 +170,7 @@ namespace R75Viewer.Model
 			get { return Identifikator ?? ""; }
 		}
 
-		public override void Accept(IDataElementVisitor visitor)
+		internal override void Accept(IDataElementVisitor visitor)
 		{
 			visitor.Visit(this);
 		}

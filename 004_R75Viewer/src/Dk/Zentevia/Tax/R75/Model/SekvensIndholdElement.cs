@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using R75Viewer.Model.DataElementer;
-using R75Viewer.Model.Mappings;
-using R75Viewer.Model.UserSettings;
+using Dk.Zentevia.Tax.R75.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.Mappings;
+using Dk.Zentevia.Tax.R75.Model.UserSettings;
 using System.Security.Cryptography;
 using System.Text;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model
 {
     /// <summary>
     /// One sequence in a group of the report. Its data items are parsed lazily from the XML on
@@ -692,7 +693,7 @@ namespace R75Viewer.Model
         public override void Accept(IIndholdElementVisitor visitor)
         {
             visitor.Visit(this);
-            foreach (IndholdElement el in Indeks)
+            foreach (IndholdElement el in IndholdElements)
             {
                 el.Accept(visitor);
             }
@@ -841,7 +842,7 @@ namespace R75Viewer.Model
         }
 
 
-        public void AcceptDataVisitor(IDataElementVisitor visitor)
+        internal void AcceptDataVisitor(IDataElementVisitor visitor)
         {
             foreach (var de in DataElementer)
             {

@@ -1,8 +1,9 @@
 using System;
 using System.Xml.Linq;
 using System.Text;
+using Dk.Zentevia.Tax.R75.Model.Extensions;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 {
     /// <summary>
     /// A reported amount with its currency, keyed by index and qualifier.
@@ -28,6 +29,15 @@ namespace R75Viewer.Model
         /// The "BLB" prefix keeps these hashes apart from other element kinds. The amount is
         /// formatted with the current culture, so the ID can differ between cultures.
         /// </summary>
+        /// <summary>
+        /// Orders the amounts of a sequence by what identifies them in it (structure, index and
+        /// qualifier), not by their value, so that equal sequences pair the same amounts.
+        /// </summary>
+        public string OrderingId
+        {
+            get { return string.Format("{0:D5}/{1}/{2}", StrukturIndeks, IndeksKode, KvalifikatorKode); }
+        }
+
         public override byte[] Hash()
         {
             StringBuilder sb = new StringBuilder();
@@ -129,7 +139,7 @@ namespace R75Viewer.Model
             return BeloebAreEqual(other as BeloebData);
         }
 
-        public override void Accept(DataElementer.IDataElementVisitor visitor)
+        internal override void Accept(DataElementer.IDataElementVisitor visitor)
         {
             visitor.Visit(this);
         }

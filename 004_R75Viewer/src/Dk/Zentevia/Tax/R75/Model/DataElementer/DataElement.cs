@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using R75Viewer.Model.DataElementer;
-using R75Viewer.Model.Mappings;
+using Dk.Zentevia.Tax.R75.Model.DataElementer;
+using Dk.Zentevia.Tax.R75.Model.Mappings;
 using System.Security.Cryptography;
-using R75Viewer.Model.UserSettings;
+using Dk.Zentevia.Tax.R75.Model.UserSettings;
 
-namespace R75Viewer.Model
+namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 {
     /// <summary>
     /// The property is the name of the changed property, or null when several things may have
@@ -20,7 +20,7 @@ namespace R75Viewer.Model
     /// (Valgt), a factor and a certainty. Certainty is -1 for a conflict, 0 for unknown, 1 for
     /// possible and 2 for sure.
     /// </summary>
-    public abstract class DataElement : IAcceptVisit<DataElementer.IDataElementVisitor>
+    public abstract class DataElement : IAcceptVisit<IDataElementVisitor>
     {
         /// <summary>
         /// This is a global switch; ForceFelt is false for every element while it stays false.
@@ -78,7 +78,7 @@ namespace R75Viewer.Model
         private readonly Constants _constants = new Constants();
         private bool _forceFelt;
 
-        public R75Viewer.Model.Mappings.MappingSet MappingSet { get; private set; }
+        public MappingSet MappingSet { get; private set; }
 
         protected DataElement()
         {
@@ -387,7 +387,7 @@ namespace R75Viewer.Model
             }
         }
 
-        public bool ForceFelt
+        public bool ForceFeltIsAllwaysFalse
         {
             get
             {
@@ -671,6 +671,8 @@ namespace R75Viewer.Model
         public abstract bool ValueEquals(string value);
         public abstract string Value { get; }
 
-        public abstract void Accept(IDataElementVisitor visitor);
+        internal abstract void Accept(IDataElementVisitor visitor);
+
+        void IAcceptVisit<IDataElementVisitor>.Accept(IDataElementVisitor visitor) => Accept(visitor);
     }
 }
