@@ -78,5 +78,14 @@ namespace Dk.Zentevia.Tax.R75.Model.Mappings
                 }
             return ret;
             }
+
+        /// <summary>
+        ///     Converts to the subset of the input's tax type; without a tax type the mapping is
+        ///     used as it is. The securities type selects nothing in a mapping file.
+        /// </summary>
+        internal XDocument Convert (XDocument newXmlMapping, InputProperties inputProperties)
+            {
+            return inputProperties.HasTaxMappingTypeSet ? Convert (newXmlMapping, inputProperties.TaxMappingType) : newXmlMapping;
+            }
         }
     }
