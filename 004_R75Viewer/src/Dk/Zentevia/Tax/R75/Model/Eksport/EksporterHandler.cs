@@ -2,11 +2,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml;
 using System.Xml.Linq;
-using R75Viewer.Model;
-using R75Viewer.Model.Felter;
+using Dk.Zentevia.Tax.R75.Model.DataElementer;
 
-namespace R75Viewer.Model.Eksport
+namespace Dk.Zentevia.Tax.R75.Model.Eksport
 {
     public class EksporterHandler
     {
@@ -28,12 +28,13 @@ namespace R75Viewer.Model.Eksport
             var document = XDocument.Parse(
             "<?xml version=\"1.0\" encoding=\"utf-8\" ?>" +
             "<r75imp:R75Import version=\"1.0\"" +
-            " xmlns:r75imp=\"http://www.rallara.dk/xsd/r75import\"" +
+            " xmlns:r75imp=\"" + R75Document.R75imp.NamespaceName + "\"" +
             " xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"" +
-            " xsi:schemaLocation=\"http://www.rallara.dk/xsd/r75import R75Import.xsd\"/>");
+            " xsi:schemaLocation=\"" + R75Document.R75imp.NamespaceName + " R75Import.xsd\"/>");
             var root = document.Element(R75Document.R75imp + "R75Import");
 
-            foreach (var sekvens in _elementer)
+            // Sequences that share an ID are exported as one, their chosen amounts added up.
+            foreach (var sekvens in new SekvensIndholdElementMerger().Merge(_elementer))
             {
                 var sekvensNode = new XElement(R75Document.R75imp + "Sekvens",
                                                new XAttribute("id", sekvens.ID),
@@ -118,16 +119,43 @@ namespace R75Viewer.Model.Eksport
                         felter.Add(eksportFelt);
                     }
                 }
+                FoldBeloeb(new ResultatXDocumentInfo(document), felter);
             }
 
             return document;
+        }
+
+        /// <summary>
+        /// Felt elements with the same key and a beloeb attribute are folded into the first, their
+        /// amounts added up.
+        /// </summary>
+        private static void FoldBeloeb(ResultatXDocumentInfo info, XElement felter)
+        {
+            var first = new Dictionary<string, R75Felt>();
+            foreach (var felt in felter.Elements().Select(e => new R75Felt(info, e)).Where(f => f.IsBeloebWithBeloebAttribute).ToList())
+            {
+                if (first.TryGetValue(felt.Key, out var to))
+                {
+                    to.UpdateBeloeb(XmlConvert.ToString(XmlConvert.ToDecimal(to.RawBeloeb) + XmlConvert.ToDecimal(felt.RawBeloeb)));
+                    felt.XElement.Remove();
+                }
+                else
+                {
+                    first.Add(felt.Key, felt);
+                }
+            }
         }
 
         public void Eksporter(string path)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             var document = BuildExportDocument();
-            document.Save(path);
+            var builder = new StringBuilder();
+            using (var writer = new Utf8StringWriter(builder))
+            {
+                document.Save(writer);
+            }
+            File.WriteAllText(path, builder.ToString());
         }
     }
 }
