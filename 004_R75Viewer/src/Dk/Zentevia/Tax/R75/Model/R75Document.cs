@@ -86,6 +86,7 @@ namespace Dk.Zentevia.Tax.R75.Model
         public static XNamespace Xkom2006NS = "http://rep.oio.dk/xkom.dk/xml/schemas/2006/09/01/";
         public static XNamespace SchemaNS = "http://rep.oio.dk/oib/dato.tid.maal/xml.schema/";
         public static XNamespace Schema1NS = "http://rep.oio.dk/oib/oekonomi.skat/xml.schema/";
+        public static XNamespace AngivelseNS = "http://rep.oio.dk/skat.dk/TSE/angivelse/xml/schemas/2006/09/01/";
         public static XNamespace R75imp = "http://www.vendor.example/xsd/r75import";
         public static XNamespace NS1 = "urn:oio:skat:personskat:ws:1.0.0";
 

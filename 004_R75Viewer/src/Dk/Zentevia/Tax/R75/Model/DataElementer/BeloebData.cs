@@ -21,7 +21,7 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer
             KvalifikatorKode = element.Element(R75Document.PersonSkatNS + "RapportOplysningBeloebKvalifikatorKode").Value;
             KvalifikatorTekst = element.Element(R75Document.PersonSkatNS + "RapportOplysningBeloebKvalifikatorTekst").ValueOrDefault();
             Beloeb = element.Element(R75Document.PersonSkatNS + "RapportOplysningBeloeb").DecimalValueOrDefault();
-            ValutaKode = element.Element(R75Document.PersonSkatNS + "ValutaKode").ValueOrDefault();
+            ValutaKode = element.Element(R75Document.AngivelseNS + "ValutaKode").ValueOrDefault();
             Map();
         }
 

@@ -1,5 +1,5 @@
 using R75Viewer.Client;
-using R75Viewer.Client.Model;
+using Dk.Zentevia.Tax.R75.WcfClient.Model;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +14,7 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 
-namespace R75Viewer.Client
+namespace Dk.Zentevia.Tax.R75.WcfClient
 {
   public class R75Client : SKATClient
   {

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using log4net;
 
-namespace R75Viewer.Client.Model
+namespace Dk.Zentevia.Tax.R75.WcfClient.Model
 {
     // ReSharper disable InconsistentNaming
     public class Felt : INotifyPropertyChanged
@@ -302,7 +302,7 @@ namespace R75Viewer.Client.Model
                 // Must come before locking, since the Indberet setter ignores writes once Laast is
                 // set.
                 beloebfelt.Indberet = false;
-                beloebfelt.Note = Properties.Resources.strIkkeRelevant;
+                beloebfelt.Note = global::R75Viewer.Client.Properties.Resources.strIkkeRelevant;
                 beloebfelt.Laast = true;
             }
         }

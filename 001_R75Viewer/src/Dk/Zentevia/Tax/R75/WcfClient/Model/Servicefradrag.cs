@@ -2,7 +2,7 @@ using R75Viewer.Client.Properties;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace R75Viewer.Client.Model
+namespace Dk.Zentevia.Tax.R75.WcfClient.Model
 {
   public class Servicefradrag : Skema
   {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace R75Viewer.Client.Model
+namespace Dk.Zentevia.Tax.R75.WcfClient.Model
 {
   public class Renteudgift : Skema
   {
