@@ -160,6 +160,8 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
                 _inputProperties.TaxMappingType = _args["SAPRType"];
                 _inputProperties.VaerdiPapirMappingType = _args["VPType"];
                 userData.UseProductionEnvironment = _args["production"] == "true";
+                userData.AnvendLicens = _args["lic"] != "";
+                userData.LicensType = _args["lic"];
                 _cacheFilePath = _args["cache"];
 
 
@@ -184,10 +186,10 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
                 {
                     if (_certificate == null)
                     {
-                        // Find using last used thumbprint
+                        // Find using the thumbprint chosen with "Brug altid", then the last used one
                         var adapter = _appService.Factory.CreateCertificateAdapter();
                         var thumbPrint = _registry.LastUsedCertificate;
-                        var certificate = new[] {thumbPrint}.Select(thumb => adapter.FindByThumbPrintOrNull(thumb)).FirstOrDefault(cert => cert != null);
+                        var certificate = new[] {Properties.Settings.Default.DefaultCertificate, thumbPrint}.Select(thumb => adapter.FindByThumbPrintOrNull(thumb)).FirstOrDefault(cert => cert != null);
                         if (certificate != null)
                         {
                             _certificate = certificate;
@@ -765,9 +767,9 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
                 ShowErrorScreenForMissingCertificate();
                 return;
             }
-            // The thumbprint is stored only in the Settings value here and is not saved to disk in
-            // this method. LoadData looks the certificate up through _registry.LastUsedCertificate
-            // instead.
+            // The thumbprint is stored in the Settings value here and saved to disk with the other
+            // settings when the window closes. LoadData tries it before
+            // _registry.LastUsedCertificate.
             Properties.Settings.Default.DefaultCertificate = _certificate.Thumbprint;
 
             LoadData();
