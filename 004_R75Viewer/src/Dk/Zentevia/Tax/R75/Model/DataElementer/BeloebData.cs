@@ -26,10 +26,6 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer
         }
 
         /// <summary>
-        /// The "BLB" prefix keeps these hashes apart from other element kinds. The amount is
-        /// formatted with the current culture, so the ID can differ between cultures.
-        /// </summary>
-        /// <summary>
         /// Orders the amounts of a sequence by what identifies them in it (structure, index and
         /// qualifier), not by their value, so that equal sequences pair the same amounts.
         /// </summary>
@@ -38,6 +34,10 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer
             get { return string.Format("{0:D5}/{1}/{2}", StrukturIndeks, IndeksKode, KvalifikatorKode); }
         }
 
+        /// <summary>
+        /// The "BLB" prefix keeps these hashes apart from other element kinds. The amount is
+        /// formatted with the current culture, so the ID can differ between cultures.
+        /// </summary>
         public override byte[] Hash()
         {
             StringBuilder sb = new StringBuilder();
