@@ -58,6 +58,29 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.Indeks.ViewModels
             if (IsAllSameState(out currentstate))
                 _valgt = currentstate;
             else _valgt = null;
+            foreach (var subItem in Indeks)
+            {
+                var subItemAsSekvensViewModel = subItem as SekvensViewModel;
+                if (subItemAsSekvensViewModel != null)
+                    subItemAsSekvensViewModel.Notifier = new Notifier<SekvensViewModel.ChangeIn>(changeIn => OnSubItemStateChanged());
+                var subItemAsIndholdViewModel = subItem as IndholdViewModel;
+                if (subItemAsIndholdViewModel != null)
+                    subItemAsIndholdViewModel.Notifier = new Notifier<ChangeIn>(changeIn => OnSubItemStateChanged());
+            }
+        }
+
+        /// <summary>
+        /// A child's new state climbs up: this node takes the children's common state, or null
+        /// when they differ, without passing it down again.
+        /// </summary>
+        private void OnSubItemStateChanged()
+        {
+            if (StateHandlingDisabled) return;
+            bool currentstate;
+            bool? valgt = IsAllSameState(out currentstate) ? currentstate : (bool?) null;
+            if (_valgt == valgt) return;
+            _valgt = valgt;
+            OnCheckedStateChanged();
         }
         
         public bool StateHandlingDisabled { get; set; }
