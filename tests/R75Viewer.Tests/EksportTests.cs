@@ -48,5 +48,19 @@ namespace R75Viewer.Tests
             var andet = ud[1].Element(R75imp + "Felter").Elements(R75imp + "Felt").Single();
             Assert.Equal(10m, XmlConvert.ToDecimal((string)andet.Element(R75imp + "Beloeb").Attribute("beloeb")));
         }
+
+        [Fact]
+        public void IdentificationWithoutIdentifierIsExported()
+        {
+            var data = XDocument.Load(TestData.PathOf("r75.xml"));
+            data.Descendants(R75Document.StructNS + "Identifikator").Remove();
+            var doc = new R75Document(TestData.Mapping(), data.ToString());
+            TestData.Sekvens(doc, "1001").Valgt = true;
+
+            var handler = new EksporterHandler();
+            handler.AddRange(doc.SelectedElements);
+            var identifikator = handler.BuildExportDocument().Descendants(R75imp + "Identifikator").Single();
+            Assert.Equal("", (string)identifikator.Attribute("type"));
+        }
     }
 }

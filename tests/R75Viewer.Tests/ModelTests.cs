@@ -1,4 +1,6 @@
+using System;
 using System.Linq;
+using System.Xml.Linq;
 using Dk.Zentevia.Tax.R75.Model;
 using Dk.Zentevia.Tax.R75.Model.DataElementer;
 using Dk.Zentevia.Tax.R75.Model.UserSettings;
@@ -36,6 +38,39 @@ namespace R75Viewer.Tests
             // The Equals rule on the marking J chooses F120, not F121.
             var gebyr = TestData.Beloeb(doc, "1001", "GEB");
             Assert.Equal(("F120", true), (gebyr.Felt, gebyr.Valgt));
+        }
+
+        [Fact]
+        public void PeriodsAndLaterStructuresAreParsed()
+        {
+            var data = XDocument.Load(TestData.PathOf("r75.xml"));
+            XNamespace ws = "urn:oio:skat:personskat:ws:1.0.0";
+            var sekvens = XElement.Parse(@"<RapportOplysningStrukturListe xmlns='urn:oio:skat:personskat:ws:1.0.0' xmlns:ps='urn:oio:skat:personskat:1.0.0'
+                xmlns:x='http://rep.oio.dk/xkom.dk/xml/schemas/2007/09/01/' xmlns:x6='http://rep.oio.dk/xkom.dk/xml/schemas/2006/09/01/'
+                xmlns:v='http://rep.oio.dk/skat.dk/motor/class/virksomhed/xml/schemas/20080401/'>
+              <RapportOplysningStruktur><ps:RapportOplysningNummerIdentifikator>2000100</ps:RapportOplysningNummerIdentifikator>
+                <IdentifikationListe/><ReferenceListe/><MarkeringListe/><BeloebListe/><KvantumListe/><ProcentListe/>
+                <DatoListe>
+                  <P><ps:RapportOplysningPeriodeKvalifikatorKode>AAA</ps:RapportOplysningPeriodeKvalifikatorKode>
+                    <Periode><DatoPeriode><x:DateInterval><x6:StartDate>2019-03-01</x6:StartDate></x:DateInterval></DatoPeriode></Periode></P>
+                  <P><ps:RapportOplysningPeriodeKvalifikatorKode>BBB</ps:RapportOplysningPeriodeKvalifikatorKode>
+                    <Periode><DatoPeriode><x:DateInterval><x6:StartDate>2019-03-01</x6:StartDate><x:DurationMeasure>P40DT90M</x:DurationMeasure></x:DateInterval></DatoPeriode></Periode></P>
+                </DatoListe></RapportOplysningStruktur>
+              <RapportOplysningStruktur><ps:RapportOplysningNummerIdentifikator>2000100</ps:RapportOplysningNummerIdentifikator>
+                <IdentifikationListe><I><ps:RapportOplysningIdentifikationKvalifikatorKode>SE</ps:RapportOplysningIdentifikationKvalifikatorKode>
+                  <Identifikator><v:VirksomhedSENummerIdentifikator>87654321</v:VirksomhedSENummerIdentifikator></Identifikator></I></IdentifikationListe>
+                <ReferenceListe/><MarkeringListe/><BeloebListe/><KvantumListe/><ProcentListe/><DatoListe/></RapportOplysningStruktur>
+            </RapportOplysningStrukturListe>");
+            data.Descendants(ws + "RapportOplysningGruppeStruktur").Last().Add(sekvens);
+
+            var doc = new R75Document(TestData.Mapping(), data.ToString());
+
+            var elementer = TestData.Sekvens(doc, "2000100").DataElementer;
+            var perioder = elementer.OfType<PeriodeData>().ToList();
+            // A start alone has an open end; a duration may pass a month, a day or an hour.
+            Assert.Equal(("2019-03-01", DateTime.MaxValue), (perioder[0].ToString(), perioder[0].EndDate));
+            Assert.Equal(new DateTime(2019, 4, 10, 1, 30, 0), perioder[1].EndDate);
+            Assert.Equal(new[] { 1, 1 }, elementer.OfType<IdentifikationData>().Select(i => i.StrukturIndeks));
         }
 
         [Fact]
@@ -102,6 +137,16 @@ namespace R75Viewer.Tests
             Assert.Contains("sekvens ForbrugUnread", heard);
             Assert.Contains("gruppe ForbrugUnread", heard);
             Assert.Equal("gruppe Valgt", heard.Last());
+
+            // A change climbs past an element that nobody listens to, and any element may be
+            // selected.
+            var stamdata = doc.IndholdElements[0];
+            stamdata.Notifier = new Notifier<IndholdElement.ChangeIn>(c => heard.Add("stamdata " + c));
+            var udbytte = TestData.Sekvens(doc, "4700100");
+            udbytte.Valgt = !udbytte.Valgt;
+            Assert.Equal("stamdata Valgt", heard.Last());
+            stamdata.Valgt = true;
+            Assert.True(stamdata.Valgt);
 
             // A view model holds one notifier: only a NullNotifier may be replaced.
             SingleNotifyBehaviour.CheckSetterIsValid(new NullNotifier<int>(), new NullNotifier<int>());

@@ -62,6 +62,7 @@ namespace R75Viewer.Tests
             var folder = TestData.TempFolder();
             Directory.CreateDirectory(folder);
             var ucfg = Path.Combine(folder, "user.ucfg");
+            var cwd = Directory.GetCurrentDirectory();
             File.WriteAllText(ucfg, "<UserSettings><DeaktiveretGruppe id=\"G10\"/></UserSettings>");
             UserStateManager.LoadSettings(ucfg);
             try
@@ -71,9 +72,25 @@ namespace R75Viewer.Tests
                 var grupper = doc.IndholdElements[0].IndholdElements;
                 Assert.True(grupper.Single(g => g.Tekst == "Renteindtægter og indestående").UserDeactivated);
                 Assert.False(grupper.Single(g => g.Tekst == "Aktieoplysninger").UserDeactivated);
+
+                // A corrupt file loaded after a good one is neither read nor overwritten.
+                var corrupt = Path.Combine(folder, "corrupt.ucfg");
+                File.WriteAllText(corrupt, "<UserSettings>");
+                UserStateManager.LoadSettings(corrupt);
+                Assert.False(UserStateManager.LoadGroup("G10"));
+                UserStateManager.SaveSettings();
+                Assert.Equal("<UserSettings>", File.ReadAllText(corrupt));
+
+                // A bare file name is saved in the current folder.
+                Directory.SetCurrentDirectory(folder);
+                UserStateManager.LoadSettings("bare.ucfg");
+                UserStateManager.SaveGroup("G47", true);
+                UserStateManager.SaveSettings();
+                Assert.Contains("G47", File.ReadAllText(Path.Combine(folder, "bare.ucfg")));
             }
             finally
             {
+                Directory.SetCurrentDirectory(cwd);
                 UserStateManager.LoadSettings(Path.Combine(folder, "none.ucfg"));
             }
         }

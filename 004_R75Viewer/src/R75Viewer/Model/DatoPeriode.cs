@@ -75,8 +75,8 @@ namespace R75Viewer.Model
 
         public override string ToString()
         {
-            // Each branch assumes the value it formats is present. A missing one throws
-            // InvalidOperationException from Nullable.Value.
+            // A start alone is shown alone, as its end is open. The other branches assume the value
+            // they format is present; a missing one throws InvalidOperationException.
             if (startDate != null)
             {
                 if (endDate != null)
@@ -85,12 +85,12 @@ namespace R75Viewer.Model
                 }
                 else
                 {
-                    return startDate.Value.ToString("yyyy-MM-dd") + "\r\nog " + duration.Value.ToString("d hh:mm:ss") + " frem";
+                    return startDate.Value.ToString("yyyy-MM-dd") + (duration != null ? "\r\nog " + duration.Value.ToString(@"d\ hh\:mm\:ss") + " frem" : "");
                 }
             }
             else if (duration != null)
             {
-                return duration.Value.ToString("d hh:mm:ss") + "\r\nindtil " + endDate.Value.ToString("yyyy-MM-dd");
+                return duration.Value.ToString(@"d\ hh\:mm\:ss") + "\r\nindtil " + endDate.Value.ToString("yyyy-MM-dd");
             }
             else
             {

@@ -147,7 +147,7 @@ namespace R75Viewer.Model
             return result.HasValue ? result.Value : TimeSpan.FromSeconds(0);
         }
 
-        private static Regex DurationRegex = new Regex(@"(?<sign>-)?P(?<year>[0-9]+Y)?(?<month>([1-9]|1[0-1])M)?(?<day>([1-9]|[1-2][0-9]|3[0-1])D)?(T(?<hour>([1-9]|1[0-9]|2[0-3])H)?(?<minute>([1-5]?[0-9])M)?(?<second>(([1-5]?[0-9](\.[0-9]+)?))S)?)?");
+        private static Regex DurationRegex = new Regex(@"^(?<sign>-)?P(?<year>[0-9]+Y)?(?<month>[0-9]+M)?(?<day>[0-9]+D)?(T(?<hour>[0-9]+H)?(?<minute>[0-9]+M)?(?<second>[0-9]+(\.[0-9]+)?S)?)?$");
 
         public static TimeSpan? TimeSpanOrNull(this XElement element)
         {

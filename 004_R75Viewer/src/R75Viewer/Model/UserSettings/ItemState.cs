@@ -56,13 +56,12 @@ namespace R75Viewer.Model.UserSettings
         {
             get
             {
-                // Felt and Spec must not be null here. Values read from XML turn "" into null, so
-                // an item loaded that way cannot be written back out.
+                // Values read from XML turn "" into null, which is written back as "".
                 XElement el = new XElement("Item",
                                            new XAttribute("id", ID),
                                            new XAttribute("selected", Selected),
-                                           new XAttribute("felt", Felt),
-                                           new XAttribute("spec", Spec),
+                                           new XAttribute("felt", Felt ?? ""),
+                                           new XAttribute("spec", Spec ?? ""),
                                            new XAttribute("factor", Factor),
                                            new XAttribute("overrideWarning", OverrideWarning));
                 return el;

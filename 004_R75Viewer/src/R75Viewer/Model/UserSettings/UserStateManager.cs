@@ -32,7 +32,8 @@ namespace R75Viewer.Model.UserSettings
             }
             catch (Exception)
             {
-                return;
+                doc = null;
+                root = null;
             }
         }
 
@@ -60,7 +61,7 @@ namespace R75Viewer.Model.UserSettings
                 if (deactivated)
                 {
                     root.Add(new XElement("DeaktiveretGruppe",
-                                          new XAttribute("id", @group)));
+                                          new XAttribute("id", @group ?? "")));
                 }
             }
         }
@@ -83,7 +84,7 @@ namespace R75Viewer.Model.UserSettings
                 {
                     return;
                 }
-                Directory.CreateDirectory(Path.GetDirectoryName(docPath));
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(docPath)));
                 doc.Save(docPath);
             }
             catch (Exception) {}

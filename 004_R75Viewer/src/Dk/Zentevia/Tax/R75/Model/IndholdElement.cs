@@ -42,10 +42,10 @@ namespace Dk.Zentevia.Tax.R75.Model
             if (Notifier != null)
             {
                 Notifier.Notify(contentsChanged ? ChangeIn.ForbrugUnread : ChangeIn.Valgt);
-                if (Parent != null)
-                {
-                    Parent.OnChanged(contentsChanged);
-                }
+            }
+            if (Parent != null)
+            {
+                Parent.OnChanged(contentsChanged);
             }
         }
 
@@ -244,13 +244,13 @@ namespace Dk.Zentevia.Tax.R75.Model
 
         private bool IsDeactivatedByInnerState()
         {
-            var ss = (SekvensIndholdElement)this;
+            var ss = this as SekvensIndholdElement;
             bool deactive = UserSettings.Users.CurrentUser.UseLicense && !UserSettings.Users.CurrentUser.HasLicenseToVaerdiPapir;
 
-            var delResult =  !this.Parent.Tekst.Equals("Aktieoplysninger") &&
-                    !this.Parent.Tekst.Equals("Investeringsforeninger og -selskaber") &&
-                    !ss.GruppeNavn.Equals("Obligationer") &&
-                    !ss.GruppeNavn.Equals("Obligationer med særlige ejerforhold") ? false : deactive;
+            var delResult =  !"Aktieoplysninger".Equals(this.Parent?.Tekst) &&
+                    !"Investeringsforeninger og -selskaber".Equals(this.Parent?.Tekst) &&
+                    !"Obligationer".Equals(ss?.GruppeNavn) &&
+                    !"Obligationer med særlige ejerforhold".Equals(ss?.GruppeNavn) ? false : deactive;
             return delResult;
         }
 

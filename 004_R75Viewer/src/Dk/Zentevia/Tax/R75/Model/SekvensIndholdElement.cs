@@ -356,7 +356,7 @@ namespace Dk.Zentevia.Tax.R75.Model
                         // name mode and a second one is added in identifier mode.
                         if (data.IdentifikationsType == "VirksomhedSENummerIdentifikator" || data.IdentifikationsType == "CVRnumberIdentifier")
                         {
-                            _dataElementer.Add(new IdentifikationData(element, identEl, IdentifikationMode.Identifikator));
+                            _dataElementer.Add(new IdentifikationData(element, identEl, IdentifikationMode.Identifikator) { StrukturIndeks = indeksCounter });
                             data.Mode = IdentifikationMode.Navn; //Ensure that "Both" do not mark the element as not to be mapped.
                         }
 

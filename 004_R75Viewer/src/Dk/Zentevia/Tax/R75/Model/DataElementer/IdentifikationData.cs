@@ -92,7 +92,7 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 				new XAttribute("tag", Tag)
 				);
 
-			identifikationElement.Add(new XElement(R75Document.R75imp + "Identifikator", Identifikator, new XAttribute("type", IdentifikationsType)));
+			identifikationElement.Add(new XElement(R75Document.R75imp + "Identifikator", Identifikator, new XAttribute("type", IdentifikationsType ?? "")));
 
 			// Empty Navn, BoNavn, Land and Anvendelse elements are still written when a value is
 			// missing, so the export always has the same element layout.

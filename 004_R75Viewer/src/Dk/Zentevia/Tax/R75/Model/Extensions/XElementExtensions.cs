@@ -73,10 +73,10 @@ namespace Dk.Zentevia.Tax.R75.Model.Extensions
         }
 
         /// <summary>
-        /// This follows the xs:duration form. Months are limited to 1–11, days to 1–31, hours to
-        /// 1–23, and minutes and seconds to 0–59. Seconds may carry decimals.
+        /// This follows the xs:duration form: the whole text must match, each part is a whole
+        /// number of any size, and seconds may carry decimals.
         /// </summary>
-        private static readonly Regex DurationRegex = new Regex(@"(?<sign>-)?P(?<year>[0-9]+Y)?(?<month>([1-9]|1[0-1])M)?(?<day>([1-9]|[1-2][0-9]|3[0-1])D)?(T(?<hour>([1-9]|1[0-9]|2[0-3])H)?(?<minute>([1-5]?[0-9])M)?(?<second>(([1-5]?[0-9](\.[0-9]+)?))S)?)?");
+        private static readonly Regex DurationRegex = new Regex(@"^(?<sign>-)?P(?<year>[0-9]+Y)?(?<month>[0-9]+M)?(?<day>[0-9]+D)?(T(?<hour>[0-9]+H)?(?<minute>[0-9]+M)?(?<second>[0-9]+(\.[0-9]+)?S)?)?$");
 
         public static TimeSpan TimeSpanOrDefault(this XElement element)
         {

@@ -38,7 +38,7 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
         else
           doc = XDocument.Parse("<?xml version=\"1.0\" encoding=\"utf8-1\"?><UserSettings />");
         root = doc.Element("UserSettings");
-      } catch (Exception) { }
+      } catch (Exception) { doc = null; root = null; }
     }
 
     public void Save(SekvensState state)
@@ -77,7 +77,7 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
           elem.Remove();
         // The element's presence means deactivated, so re-enabling only removes it.
         if (deactivated)
-          root.Add(new XElement("DeaktiveretGruppe", new XAttribute("id", group)));
+          root.Add(new XElement("DeaktiveretGruppe", new XAttribute("id", group ?? "")));
       }
     }
 
@@ -92,7 +92,7 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
       {
         if (String.IsNullOrEmpty(docPath)) return;
         // Creates the folder so that the first save to a new location succeeds.
-        fileSystem.CreateDirectory(Path.GetDirectoryName(docPath));
+        fileSystem.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(docPath)));
         fileSystem.WriteAllText(docPath, doc.ToString());
       } catch (Exception) { } 
     }

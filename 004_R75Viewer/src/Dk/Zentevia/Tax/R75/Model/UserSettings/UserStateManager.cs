@@ -19,8 +19,8 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
         {
             _docPath = path;
             if (string.IsNullOrEmpty(_docPath)) return;
-            // Load errors are swallowed. _root may then stay null, which makes SaveGroup do
-            // nothing and LoadGroup return false.
+            // Load errors are swallowed and drop any earlier document, which makes SaveGroup and
+            // SaveSettings do nothing and LoadGroup return false.
             try
             {
                 _doc = File.Exists(path) ? XDocument.Load(path) : XDocument.Parse("<?xml version=\"1.0\" encoding=\"utf8-1\"?><UserSettings />");
@@ -28,7 +28,8 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
             }
             catch (Exception)
             {
-                // ignored
+                _doc = null;
+                _root = null;
             }
         }
 
@@ -45,7 +46,7 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
                 var itemElement = FindGroup(group);
                 // Removing first keeps at most one element per id. Passing false only removes it.
                 if (itemElement != null) itemElement.Remove();
-                if (deactivated) _root.Add(new XElement("DeaktiveretGruppe", new XAttribute("id", group)));
+                if (deactivated) _root.Add(new XElement("DeaktiveretGruppe", new XAttribute("id", group ?? "")));
             }
         }
 
@@ -62,7 +63,7 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
             {
                 // The folder is created first so that a first save into a new directory succeeds.
                 if (string.IsNullOrEmpty(_docPath)) return;
-                Directory.CreateDirectory(Path.GetDirectoryName(_docPath));
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_docPath)));
                 _doc.Save(_docPath);
             }
             catch (Exception)

@@ -44,13 +44,13 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer.Periode
 
         public override string ToString()
         {
-            // This reads the raw fields, not the derived properties, and expects at least two of
-            // the three values to be set. The missing third is shown as "og ... frem" (start plus
-            // duration) or "indtil" (duration plus end).
+            // This reads the raw fields, not the derived properties. The missing third is shown as
+            // "og ... frem" (start plus duration) or "indtil" (duration plus end); a start alone is
+            // shown alone, as its end is open.
             string text = startDate.HasValue
                 ? ( endDate.HasValue
                     ? startDate.Value.ToString( "yyyy-MM-dd" ) + "\r\n" + endDate.Value.ToString( "yyyy-MM-dd" )
-                    : startDate.Value.ToString( "yyyy-MM-dd" ) + "\r\nog " + duration.Value.ToString( @"d\ hh\:mm\:ss" ) + " frem" )
+                    : startDate.Value.ToString( "yyyy-MM-dd" ) + ( duration.HasValue ? "\r\nog " + duration.Value.ToString( @"d\ hh\:mm\:ss" ) + " frem" : "" ) )
                 : duration.HasValue
                     ? duration.Value.ToString( @"d\ hh\:mm\:ss" ) + "\r\nindtil " + endDate.Value.ToString( "yyyy-MM-dd" )
                     : endDate.Value.ToString( "yyyy-MM-dd" );
