@@ -2,6 +2,7 @@ using System.Linq;
 using Dk.Zentevia.Tax.R75.Model;
 using Dk.Zentevia.Tax.R75.Model.DataElementer;
 using Dk.Zentevia.Tax.R75.WcfClient;
+using Dk.Zentevia.Tax.R75.WcfClient.Model;
 using R75Viewer.Client;
 using Xunit;
 
@@ -92,6 +93,21 @@ namespace R75Viewer.Tests
 
             Assert.True(doc.Svar.HasError);
             Assert.Equal("FEJL 4711: Personen findes ikke", doc.Svar.GetErrorMessage());
+        }
+
+        [Fact]
+        public void ServiceDeductionReportingIsSetAndRemoved()
+        {
+            var felt = new BeloebFelt { FeltNummer = "460b" };
+            var servicefradrag = new Servicefradrag();
+            servicefradrag.Felter.Add(felt);
+            var skatteyder = new SkatteyderData();
+            skatteyder.AddServicefradrag(servicefradrag);
+
+            skatteyder.SetMustIndberet();
+            Assert.True(felt.Indberet);
+            skatteyder.RemoveMustIndberet();
+            Assert.False(felt.Indberet);
         }
     }
 }

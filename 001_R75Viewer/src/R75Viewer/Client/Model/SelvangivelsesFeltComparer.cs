@@ -11,7 +11,7 @@ namespace R75Viewer.Client.Model
 
     public int GetHashCode(Felt felt)
     {
-      return (felt.FeltNummer + felt.RubrikNummer).GetHashCode();
+      return (felt.FeltNummer ?? "").GetHashCode();
     }
   }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Dk.Zentevia.Tax.R75.WcfClient.Model
 {
     /// <summary>
-    /// Equals compares only FeltNummer, while the hash also mixes in RubrikNummer.
+    /// Equals and the hash both use only FeltNummer.
     /// </summary>
     internal class SelvangivelsesFeltComparer : IEqualityComparer<Felt>
     {
@@ -12,13 +12,9 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
             return felt1.FeltNummer == felt2.FeltNummer;
         }
 
-        /// <summary>
-        /// With the same FeltNummer but a different RubrikNummer, the hashes usually differ, so
-        /// hash-based sets and Distinct usually keep both.
-        /// </summary>
         public int GetHashCode(Felt felt)
         {
-            return (felt.FeltNummer + felt.RubrikNummer).GetHashCode();
+            return (felt.FeltNummer ?? "").GetHashCode();
         }
     }
 }

@@ -76,8 +76,7 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
       }
 
       /// <summary>
-      /// Sets the same values as SetMustIndberet, so afterwards Indberet is true for 460b and
-      /// 460cpr.
+      /// The opposite of SetMustIndberet: afterwards Indberet is false for 460b and 460cpr.
       /// </summary>
       public void RemoveMustIndberet()
       {
@@ -88,13 +87,13 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
                if (feltNum.FeltNummer == "460b")
                {
                   feltNum.Laast = false;
-                  feltNum.Indberet = true;
+                  feltNum.Indberet = false;
                   feltNum.Laast = true;
                }
                else if (feltNum.FeltNummer == "460cpr")
                {
                   feltNum.Laast = false;
-                  feltNum.Indberet = true;
+                  feltNum.Indberet = false;
                   feltNum.Laast = true;
                }
             }
