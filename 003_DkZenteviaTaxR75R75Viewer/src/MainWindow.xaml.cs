@@ -126,8 +126,10 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
         {
             base.OnClosing(e);
 
-            Properties.Settings.Default.WindowLocation = new System.Drawing.Point((int) Left, (int) Top);
-            Properties.Settings.Default.WindowSize = new System.Drawing.Size((int) Width, (int) Height);
+            // A minimized window stands off-screen, so its place before that is kept.
+            var bounds = WindowState == WindowState.Minimized ? RestoreBounds : new Rect(Left, Top, Width, Height);
+            Properties.Settings.Default.WindowLocation = new System.Drawing.Point((int) bounds.Left, (int) bounds.Top);
+            Properties.Settings.Default.WindowSize = new System.Drawing.Size((int) bounds.Width, (int) bounds.Height);
             Properties.Settings.Default.Save();
         }
 
@@ -317,40 +319,15 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
                         return;
                     }
 
-                    if (!isCachedData)
-                    {
-                        // Cache to file
-                        try
-                        {
-                            // Only an empty path skips caching. A null path reaches
-                            // GetDirectoryName, and the failure is caught and logged just below,
-                            // so loading still goes on.
-                            if (_cacheFilePath != "")
-                            {
-                                _fileSystem.CreateDirectory(System.IO.Path.GetDirectoryName(_cacheFilePath));
-                                // Fresh server data is written before it is parsed. The next start
-                                // will therefore read this file, even if parsing below reports an
-                                // error.
-                                _fileSystem.WriteAllText(_cacheFilePath, data);
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            _log.Error(ex);
-                        }
-                    }
-
                     try
                     {
                         var mapping = _appService.BuildR75Mapping(_inputProperties); 
                         _doc = new R75Document(mapping, data);
                         if (_doc.Svar.HasError)
                         {
-                            // This path is only reached with server data, because cached data
-                            // never sets _certificate. If cached data is loaded and Svar reports
-                            // an error, _certificate is null and this line throws. The outer catch
-                            // then handles it.
-                            var simpleName = _certificate.GetNameInfo(X509NameType.SimpleName, false);
+                            // Cached data never sets _certificate; the no-certificate text then
+                            // keeps the Retry and Choose buttons.
+                            var simpleName = _certificate?.GetNameInfo(X509NameType.SimpleName, false) ?? BuildCertificateInfo();
                             var errorMessage = _doc.Svar.GetErrorMessage();
                             ShowErrorScreen(errorMessage, simpleName);
                             return;
@@ -361,6 +338,28 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
                         _log.Error(ex);
                         ShowErrorScreen("Failed to load mapping: " + ex, "");
                         return;
+                    }
+
+                    if (!isCachedData)
+                    {
+                        // Cache to file
+                        try
+                        {
+                            // Only an empty path skips caching. A null path reaches
+                            // GetFullPath, and the failure is caught and logged just below,
+                            // so loading still goes on.
+                            if (_cacheFilePath != "")
+                            {
+                                _fileSystem.CreateDirectory(System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(_cacheFilePath)));
+                                // Fresh server data is written only once it has parsed without an
+                                // error answer, so the next start fetches again after an error.
+                                _fileSystem.WriteAllText(_cacheFilePath, data);
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            _log.Error(ex);
+                        }
                     }
 
                     ((IndholdElement) _doc).LoadState();

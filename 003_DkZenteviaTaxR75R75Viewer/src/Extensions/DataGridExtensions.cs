@@ -18,7 +18,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.Extensions
 
                 if (presenter == null)
                 {
-                    grid.ScrollIntoView(row, grid.Columns[column]);
+                    grid.ScrollIntoView(row.Item, grid.Columns[column]);
                     presenter = row.FindVisualChild<DataGridCellsPresenter>();
                 }
 

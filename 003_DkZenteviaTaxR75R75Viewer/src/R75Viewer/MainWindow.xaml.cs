@@ -435,26 +435,6 @@ namespace R75Viewer
 						return;
 					}
 
-					// Only freshly fetched data is written back. A failed cache write is swallowed
-					// so the data is still shown.
-					if (!isCachedData)
-					{
-						// Gem til cache ...
-						try
-						{
-							if (_cacheFilePath != "")
-							{
-								Directory.CreateDirectory(Path.GetDirectoryName(_cacheFilePath));
-
-								File.WriteAllText(_cacheFilePath, data);
-							}
-						}
-						catch (Exception)
-						{
-							// Ignore
-						}
-					}
-					
 					// Now go on...
 					_doc = new R75Document(data);
 
@@ -481,6 +461,26 @@ namespace R75Viewer
 					{
 						ShowInputError("Failed to load mapping: " + ex);
 						return;
+					}
+
+					// Only freshly fetched data that parsed without an error answer is written back.
+					// A failed cache write is swallowed so the data is still shown.
+					if (!isCachedData)
+					{
+						// Gem til cache ...
+						try
+						{
+							if (_cacheFilePath != "")
+							{
+								Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_cacheFilePath)));
+
+								File.WriteAllText(_cacheFilePath, data);
+							}
+						}
+						catch (Exception)
+						{
+							// Ignore
+						}
 					}
 
 					((IndholdElement)_doc).LoadState();

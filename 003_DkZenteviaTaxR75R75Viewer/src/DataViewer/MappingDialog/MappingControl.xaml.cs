@@ -64,11 +64,11 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.DataViewer.MappingDialog
                 // handler cast it to List<MappingItem>.
                 ItemsListView.ItemsSource = itemSource;
             }
-            else if (element != null && element.MappingSet != null)
+            else if (element != null && element.MappingSet != null && element.MappingSet.Mappings.Any(e => !e.Felt.StartsWith("SYS")))
             {
                 var itemSource = new List<MappingItem>();
-                // Fields starting with "SYS" are never offered, matching FeltDialog's check for a
-                // usable mapping set.
+                // Fields starting with "SYS" are never offered, and a set of only those counts as
+                // none, matching FeltDialog's check for a usable mapping set.
                 foreach (var mapping in element.MappingSet.Mappings.Where(e => !e.Felt.StartsWith("SYS")))
                 {
                     if (mapping.Rules.Any()) // vis kun sære mappings med regel, hvis den er valgt

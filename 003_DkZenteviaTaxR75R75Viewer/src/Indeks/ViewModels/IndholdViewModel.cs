@@ -95,6 +95,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.Indeks.ViewModels
             {
                 if (_valgt == value) return;
                 _valgt = value;
+                var disableSelectOnChecked = DisableSelectOnCheckedGlobal;
                 DisableSelectOnCheckedGlobal = true;
                 // NOTE! I need to protect the UI when long running updates occur, since user can choose multiple
                 // options. BusyIndicator doesn't show until released and this cannot be waited for, since the
@@ -110,7 +111,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.Indeks.ViewModels
                 {
                     if(--_busyDepth == 0) UiViewModel.SetMouseCursor(null);                    
                 }
-                DisableSelectOnCheckedGlobal = false;
+                DisableSelectOnCheckedGlobal = disableSelectOnChecked;
                 // Raised after the cascade, so listeners see the children already updated.
                 OnCheckedStateChanged();
             }
