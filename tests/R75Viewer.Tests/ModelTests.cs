@@ -44,7 +44,6 @@ namespace R75Viewer.Tests
         public void PeriodsAndLaterStructuresAreParsed()
         {
             var data = XDocument.Load(TestData.PathOf("r75.xml"));
-            XNamespace ws = "urn:oio:skat:personskat:ws:1.0.0";
             var sekvens = XElement.Parse(@"<RapportOplysningStrukturListe xmlns='urn:oio:skat:personskat:ws:1.0.0' xmlns:ps='urn:oio:skat:personskat:1.0.0'
                 xmlns:x='http://rep.oio.dk/xkom.dk/xml/schemas/2007/09/01/' xmlns:x6='http://rep.oio.dk/xkom.dk/xml/schemas/2006/09/01/'
                 xmlns:v='http://rep.oio.dk/skat.dk/motor/class/virksomhed/xml/schemas/20080401/'>
@@ -61,7 +60,7 @@ namespace R75Viewer.Tests
                   <Identifikator><v:VirksomhedSENummerIdentifikator>87654321</v:VirksomhedSENummerIdentifikator></Identifikator></I></IdentifikationListe>
                 <ReferenceListe/><MarkeringListe/><BeloebListe/><KvantumListe/><ProcentListe/><DatoListe/></RapportOplysningStruktur>
             </RapportOplysningStrukturListe>");
-            data.Descendants(ws + "RapportOplysningGruppeStruktur").Last().Add(sekvens);
+            data.Descendants(R75Document.StructNS + "RapportOplysningGruppeStruktur").Last().Add(sekvens);
 
             var doc = new R75Document(TestData.Mapping(), data.ToString());
 
