@@ -7,8 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.ServiceModel;
-using System.ServiceModel.Channels;
-using System.ServiceModel.Description;
 using System.ServiceModel.Security;
 using System.Text;
 using System.Xml;
@@ -24,26 +22,24 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
     private PersonKontrolOplysningHent_IType _request;
     private PersonKontrolOplysningHent_OType _response;
 
-    public R75Client(X509Certificate2 certificate, bool isProcuctionEnvironment) : this(certificate, isProcuctionEnvironment, 4194304)
+    public R75Client(X509Certificate2 certificate, bool isProductionEnvironment) : this(certificate, isProductionEnvironment, 4194304)
     {
     }
 
-    public R75Client(X509Certificate2 certificate, bool isProcuctionEnvironment, int maxMessageSize) : base(certificate, isProcuctionEnvironment, maxMessageSize)
+    public R75Client(X509Certificate2 certificate, bool isProductionEnvironment, int maxMessageSize) : base(certificate, isProductionEnvironment, maxMessageSize)
     {
       if (certificate == null)
         throw new InvalidOperationException("certificate==null");
-      CustomBinding customBinding = this.CreateCustomBinding();
-      this._client = new PersonKontrolOplysningHentServicePortTypeClient((Binding) customBinding, this.GetEndpointAddress(isProcuctionEnvironment));
+      this._client = new PersonKontrolOplysningHentServicePortTypeClient(this.CreateCustomBinding(), this.GetEndpointAddress(isProductionEnvironment));
       this._client.ClientCredentials.ClientCertificate.Certificate = certificate;
       LogClientCertificateStateIfNotNull(this._client);
       this._client.ClientCredentials.ServiceCertificate.Authentication.CertificateValidationMode = X509CertificateValidationMode.None;
-      if (isProcuctionEnvironment)
+      if (isProductionEnvironment)
         this._client.ClientCredentials.ServiceCertificate.DefaultCertificate = this.GetProdCert();
       else
         this._client.ClientCredentials.ServiceCertificate.DefaultCertificate = this.GetTestCert();
       LogServerDefaultCertificateStateIfNotNull(this._client);
-      MyEndpointBehavior myEndpointBehavior = new MyEndpointBehavior();
-      this._client.Endpoint.Behaviors.Add((IEndpointBehavior) myEndpointBehavior);
+      this._client.Endpoint.Behaviors.Add(new MyEndpointBehavior());
     }
 
     private static void LogServerDefaultCertificateStateIfNotNull(PersonKontrolOplysningHentServicePortTypeClient client)
@@ -51,11 +47,11 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
       X509Certificate2 certificate = client.ClientCredentials.ServiceCertificate.DefaultCertificate;
       if (certificate == null)
         return;
-      R75Client.Log.Info((object) ("DefaultCertifikat.FriendlyName: " + certificate.FriendlyName));
-      R75Client.Log.Info((object) ("DefaultCertifikat.ToString: " + certificate.ToString()));
-      R75Client.Log.Info((object) ("DefaultCertifikat.SerialNumber: " + certificate.SerialNumber));
-      R75Client.Log.Info((object) ("DefaultCertifikat.PublicKey: " + (object) certificate.PublicKey));
-      R75Client.Log.Info((object) ("DefaultCertifikat.GetExpirationDateString: " + certificate.GetExpirationDateString()));
+      R75Client.Log.Info("DefaultCertifikat.FriendlyName: " + certificate.FriendlyName);
+      R75Client.Log.Info("DefaultCertifikat.ToString: " + certificate.ToString());
+      R75Client.Log.Info("DefaultCertifikat.SerialNumber: " + certificate.SerialNumber);
+      R75Client.Log.Info("DefaultCertifikat.PublicKey: " + certificate.PublicKey);
+      R75Client.Log.Info("DefaultCertifikat.GetExpirationDateString: " + certificate.GetExpirationDateString());
     }
 
     private static void LogClientCertificateStateIfNotNull(PersonKontrolOplysningHentServicePortTypeClient client)
@@ -63,13 +59,13 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
       X509Certificate2 certificate = client.ClientCredentials.ClientCertificate.Certificate;
       if (certificate == null)
         return;
-      R75Client.Log.Info((object) "R75Client X509Certificate2");
-      R75Client.Log.Info((object) ("Endpoint: " + (object) client.Endpoint));
-      R75Client.Log.Info((object) ("Certifikat.FriendlyName: " + certificate.FriendlyName));
-      R75Client.Log.Info((object) ("Certifikat.ToString: " + certificate.ToString()));
-      R75Client.Log.Info((object) ("Certifikat.SerialNumber: " + certificate.SerialNumber));
-      R75Client.Log.Info((object) ("Certifikat.PublicKey: " + (object) certificate.PublicKey));
-      R75Client.Log.Info((object) ("Certifikat.GetExpirationDateString: " + certificate.GetExpirationDateString()));
+      R75Client.Log.Info("R75Client X509Certificate2");
+      R75Client.Log.Info("Endpoint: " + client.Endpoint);
+      R75Client.Log.Info("Certifikat.FriendlyName: " + certificate.FriendlyName);
+      R75Client.Log.Info("Certifikat.ToString: " + certificate.ToString());
+      R75Client.Log.Info("Certifikat.SerialNumber: " + certificate.SerialNumber);
+      R75Client.Log.Info("Certifikat.PublicKey: " + certificate.PublicKey);
+      R75Client.Log.Info("Certifikat.GetExpirationDateString: " + certificate.GetExpirationDateString());
     }
 
     public string HentR75AsXml(int year, string cvr_se, string cpr, SkatteyderData skatteyder, DateTime appStarted, string logPath)
@@ -85,10 +81,10 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
         }
         catch (Exception ex)
         {
-          R75Client.Log.Error((object) ex);
+          R75Client.Log.Error(ex);
           throw;
         }
-        string data = R75Client.SerializeAsXmlAssumingBom((object) this._response);
+        string data = R75Client.SerializeAsXmlAssumingBom(this._response);
         R75Client.LogRawXml(data);
         return data;
       }
@@ -100,9 +96,9 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
 
     private static void LogRawXml(string hentR75AsXml)
     {
-      R75Client.Log.Debug((object) "R75AsXml, begin");
-      R75Client.Log.Debug((object) hentR75AsXml);
-      R75Client.Log.Debug((object) "R75AsXml, end");
+      R75Client.Log.Debug("R75AsXml, begin");
+      R75Client.Log.Debug(hentR75AsXml);
+      R75Client.Log.Debug("R75AsXml, end");
     }
 
     private static HovedOplysningerType BuildHovedOplysningerType()
@@ -117,70 +113,70 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
 
     public string HentR75(int year, string cvr_se, string cpr, SkatteyderData skatteyder, DateTime appStarted, string logPath)
     {
-      string str = "";
+      string errorMessage = "";
       List<Felt> felter = skatteyder.Selvangivelse.Felter;
       HovedOplysningerType ho = R75Client.BuildHovedOplysningerType();
       PersonKontrolOplysningHent_ITypePersonAar paar = R75Client.BuildPersonKontrolOplysningHentITypePersonAar(year, cpr);
       this.SetupRequest(cvr_se, ho, paar);
       try
       {
-        R75Client.Log.Info((object) "getPersonKontrolOplysningHent(request), params:");
-        R75Client.Log.Info((object) ("HovedOplysninger.TransaktionIdentifikator: " + this._request.HovedOplysninger.TransaktionIdentifikator));
-        R75Client.Log.Info((object) ("HovedOplysninger.TransaktionTid: " + (object) this._request.HovedOplysninger.TransaktionTid));
-        R75Client.Log.Info((object) ("HovedOplysninger.transaktionTidFieldSpecified: " + Convert.ToString(this._request.HovedOplysninger.TransaktionTidSpecified)));
-        R75Client.Log.Info((object) ("PersonAar.PersonCivilRegistrationIdentifier: " + this._request.PersonAar.PersonCivilRegistrationIdentifier));
-        R75Client.Log.Info((object) ("PersonAar.AarIdentifikator: " + this._request.PersonAar.AarIdentifikator));
-        R75Client.Log.Info((object) ("PersonAar.VirksomhedSENummerIdentifikator: " + this._request.VirksomhedSENummerIdentifikator));
+        R75Client.Log.Info("getPersonKontrolOplysningHent(request), params:");
+        R75Client.Log.Info("HovedOplysninger.TransaktionIdentifikator: " + this._request.HovedOplysninger.TransaktionIdentifikator);
+        R75Client.Log.Info("HovedOplysninger.TransaktionTid: " + this._request.HovedOplysninger.TransaktionTid);
+        R75Client.Log.Info("HovedOplysninger.transaktionTidFieldSpecified: " + Convert.ToString(this._request.HovedOplysninger.TransaktionTidSpecified));
+        R75Client.Log.Info("PersonAar.PersonCivilRegistrationIdentifier: " + this._request.PersonAar.PersonCivilRegistrationIdentifier);
+        R75Client.Log.Info("PersonAar.AarIdentifikator: " + this._request.PersonAar.AarIdentifikator);
+        R75Client.Log.Info("PersonAar.VirksomhedSENummerIdentifikator: " + this._request.VirksomhedSENummerIdentifikator);
         this._response = this._client.getPersonKontrolOplysningHent(this._request);
         this._client.Close();
       }
       catch (FaultException ex)
       {
-        R75Client.Log.Error((object) ("HentR75 FaultException cpr: " + cpr));
-        R75Client.Log.Error((object) "SOAPFault->");
-        R75Client.Log.Error((object) ("Code: " + (object) ex.Code));
-        R75Client.Log.Error((object) ("Message: " + ex.Message));
-        R75Client.Log.Error((object) ("Reason: " + (object) ex.Reason));
+        R75Client.Log.Error("HentR75 FaultException cpr: " + cpr);
+        R75Client.Log.Error("SOAPFault->");
+        R75Client.Log.Error("Code: " + ex.Code);
+        R75Client.Log.Error("Message: " + ex.Message);
+        R75Client.Log.Error("Reason: " + ex.Reason);
         if (this._response != null)
         {
-          R75Client.Log.Error((object) ("SvarStruktur: " + (object) this._response.HovedOplysningerSvar.SvarStruktur));
-          str = "FaultException: " + (object) this._response.HovedOplysningerSvar.SvarStruktur;
+          R75Client.Log.Error("SvarStruktur: " + this._response.HovedOplysningerSvar.SvarStruktur);
+          errorMessage = "FaultException: " + this._response.HovedOplysningerSvar.SvarStruktur;
         }
         else
         {
-          R75Client.Log.Error((object) ("Hent R75 fejlede med følgende fejl: " + ex.Message));
-          str = "HentR75 fejlede med følgende fejl: " + ex.Message;
+          R75Client.Log.Error("Hent R75 fejlede med følgende fejl: " + ex.Message);
+          errorMessage = "HentR75 fejlede med følgende fejl: " + ex.Message;
         }
       }
       catch (MessageSecurityException ex)
       {
-        R75Client.Log.Error((object) ("HentR75, MessageSecurityException: " + ex.Message));
-        str = "HentR75 MessageSecurityException: " + ex.Message;
+        R75Client.Log.Error("HentR75, MessageSecurityException: " + ex.Message);
+        errorMessage = "HentR75 MessageSecurityException: " + ex.Message;
       }
       catch (Exception ex)
       {
-        R75Client.Log.Error((object) ("HentR75, Exception: " + ex.Message));
-        str = "HentR75 Exception: " + ex.Message;
+        R75Client.Log.Error("HentR75, Exception: " + ex.Message);
+        errorMessage = "HentR75 Exception: " + ex.Message;
       }
       if (this._response != null)
       {
-        int num1 = this._response.HovedOplysningerSvar.SvarStruktur.Count<object>();
-        R75Client.Log.Info((object) ("HentR75, respons SvarStruktur.Count: " + (object) num1));
-        bool flag = false;
-        if (num1 > 0)
+        int svarStrukturCount = this._response.HovedOplysningerSvar.SvarStruktur.Count<object>();
+        R75Client.Log.Info("HentR75, respons SvarStruktur.Count: " + svarStrukturCount);
+        bool hasFejl = false;
+        if (svarStrukturCount > 0)
         {
           foreach (FejlStrukturType fejlStrukturType in this._response.HovedOplysningerSvar.SvarStruktur.Cast<FejlStrukturType>())
-            R75Client.Log.Error((object) ("HentR75, respons FejlIdentifikator: " + fejlStrukturType.FejlIdentifikator + ": " + fejlStrukturType.FejlTekst));
-          flag = true;
-          FejlStrukturType fejlStrukturType1 = (FejlStrukturType) this._response.HovedOplysningerSvar.SvarStruktur[0];
-          str = fejlStrukturType1.FejlIdentifikator + " " + fejlStrukturType1.FejlTekst;
+            R75Client.Log.Error("HentR75, respons FejlIdentifikator: " + fejlStrukturType.FejlIdentifikator + ": " + fejlStrukturType.FejlTekst);
+          hasFejl = true;
+          FejlStrukturType firstFejl = (FejlStrukturType) this._response.HovedOplysningerSvar.SvarStruktur[0];
+          errorMessage = firstFejl.FejlIdentifikator + " " + firstFejl.FejlTekst;
         }
-        if (!flag)
+        if (!hasFejl)
         {
           skatteyder.CPR = this._response.KontrolOplysningPersonRapport.PersonCivilRegistrationIdentifier;
           skatteyder.Navn = this._response.KontrolOplysningPersonRapport.PersonName;
-          R75Client.Log.Info((object) ("HentR75 OK, skatteyder.CPR: " + skatteyder.CPR));
-          R75Client.Log.Info((object) ("HentR75 OK, skatteyder.Navn: " + skatteyder.Navn));
+          R75Client.Log.Info("HentR75 OK, skatteyder.CPR: " + skatteyder.CPR);
+          R75Client.Log.Info("HentR75 OK, skatteyder.Navn: " + skatteyder.Navn);
           RapportOplysningGruppeStrukturType selvangivelser = this.FindSelvangivelser(this._response);
           if (selvangivelser != null)
           {
@@ -188,27 +184,27 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
             {
               foreach (RapportOplysningStrukturType oplysningStruktur in oplysningSekvensStruktur.RapportOplysningStrukturListe)
               {
-                BeloebFelt felt1 = (BeloebFelt) null;
+                BeloebFelt felt = null;
                 string feltNummer = this.GetFeltNummer(oplysningStruktur);
-                foreach (BeloebFelt felt2 in felter)
+                foreach (BeloebFelt existingFelt in felter)
                 {
-                  if (felt2.FeltNummer == feltNummer)
-                    felt1 = felt2;
+                  if (existingFelt.FeltNummer == feltNummer)
+                    felt = existingFelt;
                 }
-                if (felt1 == null)
+                if (felt == null)
                 {
-                  felt1 = new BeloebFelt();
-                  felt1.FeltNummer = feltNummer;
-                  felter.Add((Felt) felt1);
+                  felt = new BeloebFelt();
+                  felt.FeltNummer = feltNummer;
+                  felter.Add(felt);
                 }
-                this.OverfoerStrukturTilFelt(oplysningStruktur, felt1);
+                this.OverfoerStrukturTilFelt(oplysningStruktur, felt);
               }
             }
           }
         }
       }
-      R75Client.Log.Info((object) "HentR75 (END)");
-      return str;
+      R75Client.Log.Info("HentR75 (END)");
+      return errorMessage;
     }
 
     private void SetupRequest(string cvr_se, HovedOplysningerType ho, PersonKontrolOplysningHent_ITypePersonAar paar)
@@ -217,7 +213,7 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
       this._request.HovedOplysninger = ho;
       this._request.PersonAar = paar;
       if (string.IsNullOrEmpty(cvr_se))
-        this._request.VirksomhedSENummerIdentifikator = (string) null;
+        this._request.VirksomhedSENummerIdentifikator = null;
       else
         this._request.VirksomhedSENummerIdentifikator = cvr_se;
     }
@@ -241,7 +237,7 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
             return oplysningGruppeStruktur;
         }
       }
-      return (RapportOplysningGruppeStrukturType) null;
+      return null;
     }
 
     private Felt OverfoerStrukturTilFelt(RapportOplysningStrukturType struktur, BeloebFelt felt)
@@ -261,23 +257,23 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
         {
           felt.SidsteAar = ApFun.DecimalSeparator(oplysningBeloebStrukturType.RapportOplysningBeloeb.ToString());
           if (oplysningBeloebStrukturType.ValutaKodeSpecified && oplysningBeloebStrukturType.ValutaKode != ValutaKodeType.DKK)
-            felt.SidsteAar = felt.SidsteAar + " " + ((object) oplysningBeloebStrukturType.ValutaKode).ToString();
+            felt.SidsteAar = felt.SidsteAar + " " + oplysningBeloebStrukturType.ValutaKode.ToString();
         }
         if (oplysningBeloebStrukturType.RapportOplysningBeloebKvalifikatorKode == "SAB")
         {
           felt.TidligereSelvangivet = ApFun.DecimalSeparator(oplysningBeloebStrukturType.RapportOplysningBeloeb.ToString());
           if (oplysningBeloebStrukturType.ValutaKodeSpecified && oplysningBeloebStrukturType.ValutaKode != ValutaKodeType.DKK)
-            felt.TidligereSelvangivet = felt.TidligereSelvangivet + " " + ((object) oplysningBeloebStrukturType.ValutaKode).ToString();
+            felt.TidligereSelvangivet = felt.TidligereSelvangivet + " " + oplysningBeloebStrukturType.ValutaKode.ToString();
         }
         if (oplysningBeloebStrukturType.RapportOplysningBeloebKvalifikatorKode == "KTB")
         {
           felt.Konteret = ApFun.DecimalSeparator(oplysningBeloebStrukturType.RapportOplysningBeloeb.ToString());
           if (oplysningBeloebStrukturType.ValutaKodeSpecified && oplysningBeloebStrukturType.ValutaKode != ValutaKodeType.DKK)
-            felt.Konteret = felt.Konteret + " " + ((object) oplysningBeloebStrukturType.ValutaKode).ToString();
+            felt.Konteret = felt.Konteret + " " + oplysningBeloebStrukturType.ValutaKode.ToString();
         }
       }
       this.SetIndberet(felt);
-      return (Felt) felt;
+      return felt;
     }
 
     private void SetIndberet(BeloebFelt felt)
@@ -306,9 +302,9 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
 
     public static string SerializeAsXml(object pObject)
     {
-      using (XmlTextWriter xmlTextWriter = new XmlTextWriter((Stream) new MemoryStream(), Encoding.UTF8))
+      using (XmlTextWriter xmlTextWriter = new XmlTextWriter(new MemoryStream(), Encoding.UTF8))
       {
-        new XmlSerializer(pObject.GetType()).Serialize((XmlWriter) xmlTextWriter, pObject);
+        new XmlSerializer(pObject.GetType()).Serialize(xmlTextWriter, pObject);
         return R75Client.UTF8ByteArrayToString(((MemoryStream) xmlTextWriter.BaseStream).ToArray());
       }
     }
@@ -319,17 +315,17 @@ namespace Dk.Zentevia.Tax.R75.WcfClient
         return characters;
       for (int index = 0; index < R75Client.Preamble.Length; ++index)
       {
-        if ((int) characters[index] != (int) R75Client.Preamble[index])
+        if (characters[index] != R75Client.Preamble[index])
           return characters;
       }
-      return ((IEnumerable<byte>) characters).Skip<byte>(R75Client.Preamble.Length).ToArray<byte>();
+      return characters.Skip(R75Client.Preamble.Length).ToArray();
     }
 
     public static string SerializeAsXmlAssumingBom(object pObject)
     {
-      using (XmlTextWriter xmlTextWriter = new XmlTextWriter((Stream) new MemoryStream(), Encoding.UTF8))
+      using (XmlTextWriter xmlTextWriter = new XmlTextWriter(new MemoryStream(), Encoding.UTF8))
       {
-        new XmlSerializer(pObject.GetType()).Serialize((XmlWriter) xmlTextWriter, pObject);
+        new XmlSerializer(pObject.GetType()).Serialize(xmlTextWriter, pObject);
         return R75Client.UTF8ByteArrayToString(R75Client.RemoveUtf8ByteOrdermarkIfFound(((MemoryStream) xmlTextWriter.BaseStream).ToArray()));
       }
     }

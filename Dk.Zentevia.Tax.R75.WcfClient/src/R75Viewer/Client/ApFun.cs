@@ -62,25 +62,25 @@ namespace R75Viewer.Client
         /// Returns false when intIndikator appears in falseValues and true otherwise, so an empty
         /// array always gives true.
         /// </summary>
-        public static bool ValueSpecifid(int intIndikator, int[] falseValues)
+        public static bool ValueSpecified(int intIndikator, int[] falseValues)
         {
-            var value = false;
+            var isFalseValue = false;
 
             foreach (int i in falseValues)
             {
                 if (intIndikator == i)
                 {
-                    value = true;
+                    isFalseValue = true;
                 }
             }
 
-            if (value)
+            if (isFalseValue)
             {
-                // ValueSpecifid false
+                // ValueSpecified false
                 return false;
             }
 
-            // Value Specifid true
+            // ValueSpecified true
             return true;
         }
 

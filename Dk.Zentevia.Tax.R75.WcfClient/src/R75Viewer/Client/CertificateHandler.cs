@@ -48,11 +48,11 @@ namespace R75Viewer.Client
             
             try
             {
-                var v = store.Certificates;
+                var certificates = store.Certificates;
                 // Shows a modal picker. If the user cancels, it returns an empty collection, so
                 // cert stays null.
-                v = X509Certificate2UI.SelectFromCollection(v, "Certifikat", "Vælg et certifikat", X509SelectionFlag.SingleSelection);
-                cert = v.OfType<X509Certificate2>().FirstOrDefault();
+                certificates = X509Certificate2UI.SelectFromCollection(certificates, "Certifikat", "Vælg et certifikat", X509SelectionFlag.SingleSelection);
+                cert = certificates.OfType<X509Certificate2>().FirstOrDefault();
             }
             finally
             {

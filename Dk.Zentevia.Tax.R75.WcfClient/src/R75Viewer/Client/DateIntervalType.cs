@@ -59,8 +59,7 @@ namespace R75Viewer.Client
         do
         {
           comparand = oldValue;
-          PropertyChangedEventHandler changedEventHandler = (PropertyChangedEventHandler) Delegate.Combine((Delegate) comparand, (Delegate) value);
-          oldValue = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedField, changedEventHandler, comparand);
+          oldValue = Interlocked.CompareExchange(ref this.propertyChangedField, (PropertyChangedEventHandler) Delegate.Combine(comparand, value), comparand);
         }
         while (oldValue != comparand);
       }
@@ -71,8 +70,7 @@ namespace R75Viewer.Client
         do
         {
           comparand = oldValue;
-          PropertyChangedEventHandler changedEventHandler = (PropertyChangedEventHandler) Delegate.Remove((Delegate) comparand, (Delegate) value);
-          oldValue = Interlocked.CompareExchange<PropertyChangedEventHandler>(ref this.propertyChangedField, changedEventHandler, comparand);
+          oldValue = Interlocked.CompareExchange(ref this.propertyChangedField, (PropertyChangedEventHandler) Delegate.Remove(comparand, value), comparand);
         }
         while (oldValue != comparand);
       }
@@ -83,7 +81,7 @@ namespace R75Viewer.Client
       PropertyChangedEventHandler changedEventHandler = this.propertyChangedField;
       if (changedEventHandler == null)
         return;
-      changedEventHandler((object) this, new PropertyChangedEventArgs(propertyName));
+      changedEventHandler(this, new PropertyChangedEventArgs(propertyName));
     }
   }
 }

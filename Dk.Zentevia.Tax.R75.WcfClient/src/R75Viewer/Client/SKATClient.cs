@@ -29,7 +29,7 @@ namespace R75Viewer.Client
 
         protected abstract string GetPort();
 
-        protected SKATClient(X509Certificate2 certificate, bool isProcuctionEnvironment, int maxMessageSize)
+        protected SKATClient(X509Certificate2 certificate, bool isProductionEnvironment, int maxMessageSize)
             : this()
         {
             _maxReceivedMessageSize = maxMessageSize;
@@ -40,8 +40,8 @@ namespace R75Viewer.Client
             set { _maxReceivedMessageSize = value; }
         }
 
-        protected SKATClient(X509Certificate2 certificate, bool isProcuctionEnvironment)
-            : this(certificate, isProcuctionEnvironment, 0x400000)
+        protected SKATClient(X509Certificate2 certificate, bool isProductionEnvironment)
+            : this(certificate, isProductionEnvironment, 0x400000)
         {
         }
 
@@ -55,20 +55,20 @@ namespace R75Viewer.Client
         {
             var customBinding = new CustomBinding();
 
-            var asymetricSecurity = (AsymmetricSecurityBindingElement)SecurityBindingElement.CreateMutualCertificateBindingElement(MessageSecurityVersion.WSSecurity10WSTrustFebruary2005WSSecureConversationFebruary2005WSSecurityPolicy11BasicSecurityProfile10);
-            asymetricSecurity.MessageProtectionOrder = MessageProtectionOrder.SignBeforeEncrypt;
-            asymetricSecurity.EnableUnsecuredResponse = true;
-            asymetricSecurity.AllowSerializedSigningTokenOnReply = true;
-            asymetricSecurity.RequireSignatureConfirmation = false;
-            asymetricSecurity.AllowInsecureTransport = true;
-            asymetricSecurity.IncludeTimestamp = true;
+            var asymmetricSecurity = (AsymmetricSecurityBindingElement)SecurityBindingElement.CreateMutualCertificateBindingElement(MessageSecurityVersion.WSSecurity10WSTrustFebruary2005WSSecureConversationFebruary2005WSSecurityPolicy11BasicSecurityProfile10);
+            asymmetricSecurity.MessageProtectionOrder = MessageProtectionOrder.SignBeforeEncrypt;
+            asymmetricSecurity.EnableUnsecuredResponse = true;
+            asymmetricSecurity.AllowSerializedSigningTokenOnReply = true;
+            asymmetricSecurity.RequireSignatureConfirmation = false;
+            asymmetricSecurity.AllowInsecureTransport = true;
+            asymmetricSecurity.IncludeTimestamp = true;
             customBinding.Elements.Clear();
-            customBinding.Elements.Add(asymetricSecurity);
+            customBinding.Elements.Add(asymmetricSecurity);
 
-            asymetricSecurity.SetKeyDerivation(false);
-            asymetricSecurity.DefaultAlgorithmSuite = SecurityAlgorithmSuite.TripleDesRsa15;
-            asymetricSecurity.SecurityHeaderLayout = SecurityHeaderLayout.LaxTimestampLast;
-            asymetricSecurity.EndpointSupportingTokenParameters.Signed.Add(new X509SecurityTokenParameters(X509KeyIdentifierClauseType.SubjectKeyIdentifier));
+            asymmetricSecurity.SetKeyDerivation(false);
+            asymmetricSecurity.DefaultAlgorithmSuite = SecurityAlgorithmSuite.TripleDesRsa15;
+            asymmetricSecurity.SecurityHeaderLayout = SecurityHeaderLayout.LaxTimestampLast;
+            asymmetricSecurity.EndpointSupportingTokenParameters.Signed.Add(new X509SecurityTokenParameters(X509KeyIdentifierClauseType.SubjectKeyIdentifier));
 
             customBinding.Elements.Add(new TextMessageEncodingBindingElement { MessageVersion = MessageVersion.CreateVersion(EnvelopeVersion.Soap11, AddressingVersion.None), WriteEncoding = new UTF8Encoding() });
 
