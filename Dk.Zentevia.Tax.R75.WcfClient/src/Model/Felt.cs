@@ -144,15 +144,15 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
             // Felter unchanged.
             get
             {
-                var temp = new List<BeloebFelt>();
+                var beloebFelter = new List<BeloebFelt>();
                 foreach (Felt felt in Felter)
                 {
                     if (felt is BeloebFelt)
                     {
-                        temp.Add((BeloebFelt)felt);
+                        beloebFelter.Add((BeloebFelt)felt);
                     }
                 }
-                return temp;
+                return beloebFelter;
             }
         }
 
@@ -358,12 +358,12 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
         {
             SetIkkeRelevant();
 
-            BeloebFelt beloebFeldEjreg = FindBeloebFelt("EjReg");
-            BeloebFelt beloebFeld735 = FindBeloebFelt("735");
+            BeloebFelt beloebFeltEjReg = FindBeloebFelt("EjReg");
+            BeloebFelt beloebFelt735 = FindBeloebFelt("735");
 
             // When EjReg is "Ja" or field 735 is "0", nothing on this property is marked for
             // reporting.
-            bool skipCheck = (beloebFeldEjreg != null && beloebFeldEjreg.Rettet == "Ja") || (beloebFeld735 != null && beloebFeld735.Rettet == "0");
+            bool skipCheck = (beloebFeltEjReg != null && beloebFeltEjReg.Rettet == "Ja") || (beloebFelt735 != null && beloebFelt735.Rettet == "0");
 
             foreach (Felt felt in Felter)
             {

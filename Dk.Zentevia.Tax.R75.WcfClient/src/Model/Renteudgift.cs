@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 
 namespace Dk.Zentevia.Tax.R75.WcfClient.Model
@@ -9,38 +8,38 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
 
     public int CountStudielaan()
     {
-      int num = 0;
+      int count = 0;
       BeloebFelt felt = this.FindBeloebFelt("485type");
       if (felt != null && felt.Rettet == "1" && this.NogetAtIndberette())
-        ++num;
-      return num;
+        ++count;
+      return count;
     }
 
     public int CountStiftelseProvision()
     {
-      int num = 0;
+      int count = 0;
       BeloebFelt felt = this.FindBeloebFelt("485type");
       if (felt != null && felt.Rettet == "2" && this.NogetAtIndberette())
-        ++num;
-      return num;
+        ++count;
+      return count;
     }
 
     public int CountLaanMedToEjere()
     {
-      int num = 0;
+      int count = 0;
       BeloebFelt felt = this.FindBeloebFelt("485type");
       if (felt != null && felt.Rettet == "3" && this.NogetAtIndberette())
-        ++num;
-      return num;
+        ++count;
+      return count;
     }
 
     public int CountGaeldTilPrivate()
     {
-      int num = 0;
+      int count = 0;
       BeloebFelt felt = this.FindBeloebFelt("485type");
       if (felt != null && felt.Rettet == "4" && this.NogetAtIndberette())
-        ++num;
-      return num;
+        ++count;
+      return count;
     }
 
     public void SetDefaultIndberet()
@@ -48,13 +47,9 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
       this.SetIkkeRelevant();
       foreach (Felt felt in this.Felter)
       {
-        if (felt is BeloebFelt)
+        if (felt is BeloebFelt beloebFelt)
         {
-          BeloebFelt beloebFelt = (BeloebFelt) felt;
-          if (((IEnumerable<string>) new string[1]
-          {
-            "485type"
-          }).Contains<string>(beloebFelt.FeltNummer))
+          if (new[] { "485type" }.Contains(beloebFelt.FeltNummer))
           {
             beloebFelt.Note = "Info";
             beloebFelt.Indberet = true;

@@ -57,19 +57,19 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
       {
          foreach (var servicefradrag in _servicefradrag)
          {
-            foreach (var feltNum in servicefradrag.BeloebFelter)
+            foreach (var felt in servicefradrag.BeloebFelter)
             {
-               if (feltNum.FeltNummer == "460b")
+               if (felt.FeltNummer == "460b")
                {
-                  feltNum.Laast = false;
-                  feltNum.Indberet = true;
-                  feltNum.Laast = true;
+                  felt.Laast = false;
+                  felt.Indberet = true;
+                  felt.Laast = true;
                }
-               else if (feltNum.FeltNummer == "460cpr")
+               else if (felt.FeltNummer == "460cpr")
                {
-                  feltNum.Laast = false;
-                  feltNum.Indberet = true;
-                  feltNum.Laast = true;
+                  felt.Laast = false;
+                  felt.Indberet = true;
+                  felt.Laast = true;
                }
             }
          }
@@ -82,19 +82,19 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
       {
          foreach (var servicefradrag in _servicefradrag)
          {
-            foreach (var feltNum in servicefradrag.BeloebFelter)
+            foreach (var felt in servicefradrag.BeloebFelter)
             {
-               if (feltNum.FeltNummer == "460b")
+               if (felt.FeltNummer == "460b")
                {
-                  feltNum.Laast = false;
-                  feltNum.Indberet = false;
-                  feltNum.Laast = true;
+                  felt.Laast = false;
+                  felt.Indberet = false;
+                  felt.Laast = true;
                }
-               else if (feltNum.FeltNummer == "460cpr")
+               else if (felt.FeltNummer == "460cpr")
                {
-                  feltNum.Laast = false;
-                  feltNum.Indberet = false;
-                  feltNum.Laast = true;
+                  felt.Laast = false;
+                  felt.Indberet = false;
+                  felt.Laast = true;
                }
             }
          }
@@ -104,7 +104,7 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
       /// Resets reporting on the return first and then on every section, in the order the lists
       /// hold them.
       /// </summary>
-      public void SetDefalutIndberet()
+      public void SetDefaultIndberet()
       {
          Selvangivelse.SetDefaultIndberet();
          foreach (var virksomhed in _virksomheder)
@@ -193,14 +193,14 @@ namespace Dk.Zentevia.Tax.R75.WcfClient.Model
 
       public Renteudgift FindRenteudgiftByHeader(string header)
       {
-         var sfNummer = Convert.ToString(ModelFunc.ResolveIdFromCaption(header));
-         return _renteudgifter.Single(x => x.RenteudgiftNummer.Equals(sfNummer));
+         var renteudgiftNummer = Convert.ToString(ModelFunc.ResolveIdFromCaption(header));
+         return _renteudgifter.Single(x => x.RenteudgiftNummer.Equals(renteudgiftNummer));
       }
 
       public Underholdsbidrag FindUnderholdsbidragByHeader(string header)
       {
-         var sfNummer = Convert.ToString(ModelFunc.ResolveIdFromCaption(header));
-         return _underholdsbidrag.Single(x => x.UnderholdsbidragsNummer.Equals(sfNummer));
+         var underholdsbidragNummer = Convert.ToString(ModelFunc.ResolveIdFromCaption(header));
+         return _underholdsbidrag.Single(x => x.UnderholdsbidragsNummer.Equals(underholdsbidragNummer));
       }
 
       public Ejendom FindEjendomBySeNummer(string ejdNummer)

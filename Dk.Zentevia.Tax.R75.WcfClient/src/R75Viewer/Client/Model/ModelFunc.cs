@@ -13,9 +13,7 @@ namespace R75Viewer.Client.Model
         /// </summary>
         public static string ResolveSeNummerFromCaption(string caption)
         {
-            var temp = caption.Split(':')[1];
-            var r = temp.Trim(new[] { ' ', ')' });
-            return r;
+            return caption.Split(':')[1].Trim(new[] { ' ', ')' });
         }
 
         /// <summary>
@@ -24,9 +22,7 @@ namespace R75Viewer.Client.Model
         /// </summary>
         public static int ResolveIdFromCaption(string caption)
         {
-            var temp = caption.Split(' ')[1];
-            var r = Convert.ToInt16(temp);
-            return r;
+            return Convert.ToInt16(caption.Split(' ')[1]);
         }
 
         /// <summary>
