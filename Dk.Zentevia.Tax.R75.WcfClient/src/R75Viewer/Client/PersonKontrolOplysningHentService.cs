@@ -1,5 +1,5 @@
 // Out of the build (README): the WSE3 web-service class, which nothing calls and which needs
-// Microsoft.Web.Services3, and repeats of proxy classes whose 001 versions are fuller.
+// Microsoft.Web.Services3, and repeats of proxy classes whose versions in their own files are fuller.
 namespace R75Viewer.Client {
     using System.Diagnostics;
     using System.Web.Services;
