@@ -51,9 +51,7 @@ namespace Dk.Zentevia.Tax.R75.Model
 
         private bool DontMapEquals(bool? otherMap)
         {
-            var thisMap = _dontMap;
-
-            return thisMap == otherMap;
+            return _dontMap == otherMap;
         }
 
         public void AddElement(IndholdElement element)

@@ -643,7 +643,7 @@ namespace Dk.Zentevia.Tax.R75.Model
         /// <summary>
         /// Index code of the first identity item, or "" when there is none.
         /// </summary>
-        public string IndentitetsIndeks
+        public string IdentitetsIndeks
         {
             get
             {

@@ -42,30 +42,30 @@ namespace Dk.Zentevia.Tax.R75.Model
             {
                 return false;
             }
-            StamdataIndholdElement otherstamdataidex = other as StamdataIndholdElement;
-            if (otherstamdataidex == null)
+            StamdataIndholdElement otherStamdata = other as StamdataIndholdElement;
+            if (otherStamdata == null)
             {
                 throw new InvalidOperationException("!other is StamdataIndholdElement");
             }
 
-            if(Cpr != otherstamdataidex.Cpr)
+            if(Cpr != otherStamdata.Cpr)
             {
                 return false;
             }
 
-            if (PersonNavn != otherstamdataidex.PersonNavn)
+            if (PersonNavn != otherStamdata.PersonNavn)
             {
                 return false;
             }
-            if (IdentifikationsBoNavn != otherstamdataidex.IdentifikationsBoNavn)
+            if (IdentifikationsBoNavn != otherStamdata.IdentifikationsBoNavn)
             {
                 return false;
             }
-            if (AarIdentifikator != otherstamdataidex.AarIdentifikator)
+            if (AarIdentifikator != otherStamdata.AarIdentifikator)
             {
                 return false;
             }
-            if (!AdresseOplysning.AreEqual(Adresse, otherstamdataidex.Adresse))
+            if (!AdresseOplysning.AreEqual(Adresse, otherStamdata.Adresse))
             {
                 return false;
             }

@@ -217,7 +217,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.DataViewer
         {
             // The dialog opens only when the element allows choosing a field and the row is
             // editable, for both the button and Ctrl+Enter.
-            if (!row.DataElement.ForceFeltIsAllwaysFalse && !row.ReadOnly)
+            if (!row.DataElement.ForceFelt && !row.ReadOnly)
             {
                 var dialog = new FeltDialog(row.DataElement) { Felt = row.Felt };
                 var result = dialog.ShowDialog();

@@ -244,7 +244,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.DataViewer
 
         private void ShowFeltDialog(SimpleViewRow row)
         {
-            if (row.DataElement.ForceFeltIsAllwaysFalse)
+            if (row.DataElement.ForceFelt)
             {
                 return;
             }

@@ -23,7 +23,7 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer
     public abstract class DataElement : IAcceptVisit<IDataElementVisitor>
     {
         /// <summary>
-        /// This is a global switch; ForceFeltIsAllwaysFalse is false for every element while it stays false.
+        /// This is a global switch; ForceFelt is false for every element while it stays false.
         /// </summary>
         public static bool AllowForceFelt = false;
         /// <summary>
@@ -387,7 +387,7 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer
             }
         }
 
-        public bool ForceFeltIsAllwaysFalse
+        public bool ForceFelt
         {
             get
             {

@@ -134,8 +134,8 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 				if (AarKvartal != null)
 				{
 					int startMaaned = (AarKvartal.KvartalKode - 1)*3 + 1;
-					// The quarter ends on the last day of its third month: quarter 1 of 2024 ends
-					// on 29 February... no, it ends on 31 March, since startMaaned + 2 = 3.
+					// The quarter ends on the last day of its third month: quarter 1 ends on
+					// 31 March, since startMaaned + 2 = 3.
 					return new DateTime(AarKvartal.AarIdentifikator, startMaaned + 2, DateTime.DaysInMonth(AarKvartal.AarIdentifikator, startMaaned + 2));
 				}
 				if (AarMaaned != null)
@@ -191,7 +191,7 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 		public override string IdentifikationsText()
 		{
 			// The two dates are joined with no separator in between.
-			return StartDate.ToString("yyyy-MM-dd") + EndDate.ToString("yyyy-MM-dd");
+			return StartDate.ToString(DefaultDateFormat) + EndDate.ToString(DefaultDateFormat);
 		}
 
 		public override bool ValueEquals(string value)

@@ -36,13 +36,13 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer
 
 		public override XElement OpretEksportElement()
 		{
-			XElement kvantumElement = new XElement(R75Document.R75imp + "Procent",
+			XElement procentElement = new XElement(R75Document.R75imp + "Procent",
 				new XAttribute("indeks", IndeksKode),
 				new XAttribute("kvalifikator", KvalifikatorKode),
 				new XAttribute("procent", Procent),
 				new XAttribute("tag", Tag)
 				);
-			return kvantumElement;
+			return procentElement;
 		}
 
 		public override string IdentifikationsText()

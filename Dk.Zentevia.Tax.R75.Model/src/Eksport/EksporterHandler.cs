@@ -43,23 +43,23 @@ namespace Dk.Zentevia.Tax.R75.Model.Eksport
 
                 root.Add(sekvensNode);
 
-                var sekvensIdentifikasjon = new XElement(R75Document.R75imp + "SekvensIdentifikation");
-                sekvensNode.Add(sekvensIdentifikasjon);
+                var sekvensIdentifikation = new XElement(R75Document.R75imp + "SekvensIdentifikation");
+                sekvensNode.Add(sekvensIdentifikation);
 
                 var identifikationsText = new XElement(R75Document.R75imp + "IdentifikationsText");
-                sekvensIdentifikasjon.Add(identifikationsText);
+                sekvensIdentifikation.Add(identifikationsText);
 
                 var identifikationer = new XElement(R75Document.R75imp + "Identifikationer");
-                sekvensIdentifikasjon.Add(identifikationer);
+                sekvensIdentifikation.Add(identifikationer);
 
                 var referencer = new XElement(R75Document.R75imp + "Referencer");
-                sekvensIdentifikasjon.Add(referencer);
+                sekvensIdentifikation.Add(referencer);
 
                 var markeringer = new XElement(R75Document.R75imp + "Markeringer");
-                sekvensIdentifikasjon.Add(markeringer);
+                sekvensIdentifikation.Add(markeringer);
 
                 var datoer = new XElement(R75Document.R75imp + "Datoer");
-                sekvensIdentifikasjon.Add(datoer);
+                sekvensIdentifikation.Add(datoer);
 
                 var identifikationer_text = new StringBuilder();
 

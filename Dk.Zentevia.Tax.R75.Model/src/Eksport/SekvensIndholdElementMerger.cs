@@ -24,10 +24,10 @@ namespace Dk.Zentevia.Tax.R75.Model.Eksport {
         /// </summary>
         internal virtual SekvensIndholdElement DoMerge(IList<SekvensIndholdElement> elements) {
             var first = elements[0];
-            var x = BeloebOfInterest(first);
+            var firstBeloeb = BeloebOfInterest(first);
             foreach (var element in elements.Skip(1)) {
-                var y = BeloebOfInterest(element);
-                MergeBeloeb(x, y);
+                var otherBeloeb = BeloebOfInterest(element);
+                MergeBeloeb(firstBeloeb, otherBeloeb);
             }
             return first;
         }

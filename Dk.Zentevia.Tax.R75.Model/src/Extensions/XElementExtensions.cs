@@ -97,7 +97,7 @@ namespace Dk.Zentevia.Tax.R75.Model.Extensions
             {
                 // A year counts as 365 days and a month as 30, so "P1Y2M3DT4H5M6S" gives 428 days
                 // and 04:05:06.
-                int yearsInDays = 0, monthsInDays = 0, days = 0, hours = 0, minutes = 0, secounds = 0;
+                int yearsInDays = 0, monthsInDays = 0, days = 0, hours = 0, minutes = 0, seconds = 0;
                 yearsInDays = match.Groups["year"].Success ? Int32.Parse(match.Groups["year"].Value.TrimEnd('Y')) : 0;
                 monthsInDays = match.Groups["month"].Success ? Int32.Parse(match.Groups["month"].Value.TrimEnd('M')) : 0;
                 days = match.Groups["day"].Success ? Int32.Parse(match.Groups["day"].Value.TrimEnd('D')) : 0;
@@ -105,14 +105,14 @@ namespace Dk.Zentevia.Tax.R75.Model.Extensions
                 minutes = match.Groups["minute"].Success ? Int32.Parse(match.Groups["minute"].Value.TrimEnd('M')) : 0;
                 // Fractional seconds are parsed with the invariant culture and cut off, so "6.9S"
                 // gives 6 seconds.
-                secounds = match.Groups["second"].Success ? (int)Decimal.Parse(match.Groups["second"].Value.TrimEnd('S'), CultureInfo.InvariantCulture) : 0;
+                seconds = match.Groups["second"].Success ? (int)Decimal.Parse(match.Groups["second"].Value.TrimEnd('S'), CultureInfo.InvariantCulture) : 0;
 
                 // A leading minus negates every part, so "-P1D" gives minus one day.
                 if (match.Groups["sign"].Success && match.Groups["sign"].Value == "-")
                 {
-                    return new TimeSpan(365 * -yearsInDays + 30 * -monthsInDays + -days, -hours, -minutes, -secounds);
+                    return new TimeSpan(365 * -yearsInDays + 30 * -monthsInDays + -days, -hours, -minutes, -seconds);
                 }
-                return new TimeSpan(365 * yearsInDays + 30 * monthsInDays + days, hours, minutes, secounds);
+                return new TimeSpan(365 * yearsInDays + 30 * monthsInDays + days, hours, minutes, seconds);
             }
             return null;
         }

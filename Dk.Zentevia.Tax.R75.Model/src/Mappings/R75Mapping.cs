@@ -39,9 +39,9 @@ namespace Dk.Zentevia.Tax.R75.Model.Mappings
                 // Group names are compared with the first two characters of an indeks.
                 _dontMapGroups.Add(dontMapGroupElement.Attribute("name").Value);
             }
-            foreach (var dontMapGroupElement in dontMapElement.Elements("Indeks"))
+            foreach (var dontMapIndeksElement in dontMapElement.Elements("Indeks"))
             {
-                _dontMapIndecies.Add(dontMapGroupElement.Attribute("name").Value);
+                _dontMapIndecies.Add(dontMapIndeksElement.Attribute("name").Value);
             }
         }
 

@@ -15,7 +15,7 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
         /// </summary>
         public static void LoadSettingsFrom(string filePath)
         {
-            _customerStateManager = new MyCustomerStateManager(new FileSystem());
+            _customerStateManager = new XmlCustomerStateManager(new FileSystem());
             _customerStateManager.LoadSettingsFrom(filePath);
         }
 

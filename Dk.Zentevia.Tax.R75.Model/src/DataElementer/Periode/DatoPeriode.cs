@@ -12,11 +12,11 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer.Periode
 
         public DatoPeriode( XElement oplysningsElement )
         {
-            // DateInterval must exist, or the next lines throw on perode.
-            XElement perode = oplysningsElement.Element( R75Document.XkomNS + "DateInterval" );
-            startDate = perode.Element( R75Document.Xkom2006NS + "StartDate" ).DateTimeOrNull();
-            endDate = perode.Element( R75Document.Xkom2NS + "EndDate" ).DateTimeOrNull();
-            duration = perode.Element( R75Document.XkomNS + "DurationMeasure" ).TimeSpanOrNull();
+            // DateInterval must exist, or the next lines throw on periode.
+            XElement periode = oplysningsElement.Element( R75Document.XkomNS + "DateInterval" );
+            startDate = periode.Element( R75Document.Xkom2006NS + "StartDate" ).DateTimeOrNull();
+            endDate = periode.Element( R75Document.Xkom2NS + "EndDate" ).DateTimeOrNull();
+            duration = periode.Element( R75Document.XkomNS + "DurationMeasure" ).TimeSpanOrNull();
         }
 
         /// <summary>
@@ -47,14 +47,13 @@ namespace Dk.Zentevia.Tax.R75.Model.DataElementer.Periode
             // This reads the raw fields, not the derived properties. The missing third is shown as
             // "og ... frem" (start plus duration) or "indtil" (duration plus end); a start alone is
             // shown alone, as its end is open.
-            string text = startDate.HasValue
+            return startDate.HasValue
                 ? ( endDate.HasValue
                     ? startDate.Value.ToString( "yyyy-MM-dd" ) + "\r\n" + endDate.Value.ToString( "yyyy-MM-dd" )
                     : startDate.Value.ToString( "yyyy-MM-dd" ) + ( duration.HasValue ? "\r\nog " + duration.Value.ToString( @"d\ hh\:mm\:ss" ) + " frem" : "" ) )
                 : duration.HasValue
                     ? duration.Value.ToString( @"d\ hh\:mm\:ss" ) + "\r\nindtil " + endDate.Value.ToString( "yyyy-MM-dd" )
                     : endDate.Value.ToString( "yyyy-MM-dd" );
-            return text;
         }
     }
 }

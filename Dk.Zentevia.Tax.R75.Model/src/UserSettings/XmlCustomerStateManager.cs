@@ -14,14 +14,14 @@ namespace Dk.Zentevia.Tax.R75.Model.UserSettings
   /// Holds one settings document. Every read and write does nothing until LoadSettingsFrom has
   /// produced a root element. The file work goes through the given file system.
   /// </summary>
-  internal class MyCustomerStateManager : ICustomerStateManager
+  internal class XmlCustomerStateManager : ICustomerStateManager
   {
     private readonly IFileSystem fileSystem;
     private string docPath;
     private XDocument doc;
     private XElement root;
 
-    public MyCustomerStateManager(IFileSystem fileSystem)
+    public XmlCustomerStateManager(IFileSystem fileSystem)
     {
       this.fileSystem = fileSystem ?? throw new ArgumentNullException(nameof(fileSystem));
     }
