@@ -14,11 +14,11 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
     internal class AppLogicParameterValidatorDecorator : ICommandLineValidator
     {
         readonly IFileSystem _fileSystem;
-        readonly ICommandLineValidator _decoratiee;
+        readonly ICommandLineValidator _decoratee;
 
-        public AppLogicParameterValidatorDecorator(ICommandLineValidator decoratiee, IFileSystem fileSystem)
+        public AppLogicParameterValidatorDecorator(ICommandLineValidator decoratee, IFileSystem fileSystem)
         {
-            _decoratiee = decoratiee ?? throw new ArgumentNullException(nameof(decoratiee));
+            _decoratee = decoratee ?? throw new ArgumentNullException(nameof(decoratee));
             _fileSystem = fileSystem ?? throw new ArgumentNullException(nameof(fileSystem));
         }
 
@@ -31,7 +31,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
                 return maybeFilePath;
             };
 
-            var result = _decoratiee.Validate(args);
+            var result = _decoratee.Validate(args);
             // Warnings from the wrapped validator are merged into the same list as its errors.
             var foundErrors = new List<ValidationError>(result.Errors.Concat(result.Warnings));
             foreach (var name in new[] {"map", "flt"})

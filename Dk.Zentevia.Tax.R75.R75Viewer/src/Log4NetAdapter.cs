@@ -4,7 +4,7 @@ using log4net.Core;
 namespace Dk.Zentevia.Tax.R75.R75Viewer
 {
     /// <summary>
-    /// In order to use SimpleInjektor to resolve
+    /// In order to use SimpleInjector to resolve
     /// this type, all it needs to do is to use
     /// log4net's LogManager.GetLogger(System.Type type).
     /// This type does exactly this.

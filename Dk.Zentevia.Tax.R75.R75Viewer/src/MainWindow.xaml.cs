@@ -362,7 +362,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
                         }
                     }
 
-                    ((IndholdElement) _doc).LoadState();
+                    _doc.LoadState();
 
                     LeftDataTreeView.DataContext = new R75MainViewModel(_doc);
 
@@ -395,28 +395,25 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
 
         private static string BuildErrorMessage(string errorMessage, string certificateErrorMessage)
         {
-            var errorMessageBuilder = "Fejlbesked:" + Environment.NewLine +
-                                   Environment.NewLine +
-                                   errorMessage;
+            var fejlbesked = "Fejlbesked:" + Environment.NewLine +
+                             Environment.NewLine +
+                             errorMessage;
             if (string.IsNullOrWhiteSpace(certificateErrorMessage))
             {
-                return errorMessageBuilder;
+                return fejlbesked;
             }
-            var text =
+            return
                 "Certifikat information:" + Environment.NewLine +
                 Environment.NewLine +
                 $"{certificateErrorMessage}" + Environment.NewLine +
                 Environment.NewLine +
-                errorMessageBuilder;
-
-            return text;
+                fejlbesked;
         }
 
         private void ShowErrorScreen(string errorMessage, string certificateErrorMessage = "")
         {
             bool hasCertificateErrorMessage = !string.IsNullOrWhiteSpace(certificateErrorMessage);
-            var text = BuildErrorMessage(errorMessage, certificateErrorMessage);
-            ErrorMessage.Text = text;
+            ErrorMessage.Text = BuildErrorMessage(errorMessage, certificateErrorMessage);
 
             ChooseCertificateScreen.Visibility = Visibility.Collapsed;
             LoadingProgressScreen.Visibility = Visibility.Collapsed;
@@ -468,7 +465,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
 
         private void OkButtonEksporterValgte_Click(object sender, RoutedEventArgs e)
         {
-            ((IndholdElement) _doc).SaveState();
+            _doc.SaveState();
 
             CustomerStateManager.SaveSettings();
             UserStateManager.SaveSettings();
@@ -599,12 +596,12 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
         private void ReadTimer_Tick(object sender, EventArgs e)
         {
             _readTimer.Stop();
-            var readTv = (BaseIndholdViewModel)LeftDataTreeView.SelectedItem;
+            var selectedItem = (BaseIndholdViewModel)LeftDataTreeView.SelectedItem;
             // The read mark is set only if the same item has stayed selected for the whole 1000 ms
             // since it was shown.
-            if (readTv != null && ReferenceEquals(readTv, _readViewModel))
+            if (selectedItem != null && ReferenceEquals(selectedItem, _readViewModel))
             {
-                readTv.MarkAsRead();
+                selectedItem.MarkAsRead();
             }
         }
         #endregion
@@ -748,7 +745,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
             ShowErrorScreen("Der blev ikke fundet et brugbart certifikat til R75 importen", "Intet certifikat");
         }
 
-        private void OnUseCertifcateClick(object sender, RoutedEventArgs e)
+        private void OnUseCertificateClick(object sender, RoutedEventArgs e)
         {
             if (_certificate == null)
             {
@@ -759,7 +756,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
             LoadData();
         }
 
-        private void OnAlwaysUseCertifcateClick(object sender, RoutedEventArgs e)
+        private void OnAlwaysUseCertificateClick(object sender, RoutedEventArgs e)
         {
             if (_certificate == null)
             {
@@ -818,20 +815,20 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer
             ChooseCertificateScreen.Visibility = Visibility.Visible;
         }
 
-        private void OnChooseCertifcateClick(object sender, RoutedEventArgs e)
+        private void OnChooseCertificateClick(object sender, RoutedEventArgs e)
         {
             var adapter = _appService.Factory.CreateCertificateAdapter();
             ChooseCertificateAndSaveThumbPrintIfNotNull(adapter);
             SetCertificateTextAndEnableButtons();
         }
 
-        private void OnChooseCertifcateClickFromErrorScreen(object sender, RoutedEventArgs e)
+        private void OnChooseCertificateClickFromErrorScreen(object sender, RoutedEventArgs e)
         {
             // Force view
             ShowSelectCertificateView();
 
             // Trigger button click
-            OnChooseCertifcateClick(sender, e);
+            OnChooseCertificateClick(sender, e);
         }
         #endregion
 

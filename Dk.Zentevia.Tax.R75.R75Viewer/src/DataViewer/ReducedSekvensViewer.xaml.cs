@@ -201,13 +201,13 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.DataViewer
 
         private void SequenceGrid_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
         {
-            var cell = (SimpleViewRow) SequenceGrid.GetCell(e.Row, e.Column.DisplayIndex).DataContext;
+            var row = (SimpleViewRow) SequenceGrid.GetCell(e.Row, e.Column.DisplayIndex).DataContext;
             switch (e.Column.DisplayIndex)
             {
                 // Display index 3 is the Multiplicering column. Reordering the columns in the XAML
                 // moves this check to another column.
                 case 3: // Multiplicering
-                    if (!cell.DisplayFactor || cell.ReadOnly || !cell.FactorEditable)
+                    if (!row.DisplayFactor || row.ReadOnly || !row.FactorEditable)
                         e.Cancel = true;
                     break;
             }

@@ -21,7 +21,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.DataViewer
 
         private const string DataElementOverrideWarningName = "OverrideWarning";
 
-        private const int CheckBoxColumnIndex = 3;
+        private const int FaktorColumnIndex = 3;
 
         private CheckBox _allCheckBox;
 
@@ -165,10 +165,9 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.DataViewer
         {
             var element =
                 (SimpleViewRow)SequenceGrid.GetCell(e.Row, e.Column.DisplayIndex).DataContext;
-            // Blocks editing in the column at display index 3 when the row shows no factor or is
-            // read-only; this depends on column order, so moving a column changes which one is
-            // guarded.
-            if (e.Column.DisplayIndex == CheckBoxColumnIndex)
+            // Blocks editing in the Faktor column when the row shows no factor or is read-only; the
+            // column is found by display index, so moving a column changes which one is guarded.
+            if (e.Column.DisplayIndex == FaktorColumnIndex)
             {
                 if (!element.DisplayFactor || element.ReadOnly)
                 {

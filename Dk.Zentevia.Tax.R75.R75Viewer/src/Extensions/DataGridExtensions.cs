@@ -22,8 +22,7 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.Extensions
                     presenter = row.FindVisualChild<DataGridCellsPresenter>();
                 }
 
-                var cell = (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
-                return cell;
+                return (DataGridCell)presenter.ItemContainerGenerator.ContainerFromIndex(column);
             }
             return null;
         }

@@ -483,7 +483,7 @@ namespace R75Viewer
 						}
 					}
 
-					((IndholdElement)_doc).LoadState();
+					_doc.LoadState();
 					tvIndholdsfortegnelse.DataContext = new R75ViewModel(_doc);
 
 					LoadingScreen.Visibility = Visibility.Collapsed;
@@ -566,7 +566,7 @@ namespace R75Viewer
 
 		private void EksporterValgte_Click(Object sender, RoutedEventArgs e)
 		{
-			((IndholdElement)_doc).SaveState();
+			_doc.SaveState();
 
 			CustomerStateManager.SaveSettings();
 			UserStateManager.SaveSettings();
@@ -720,12 +720,12 @@ namespace R75Viewer
 			LoadData();
 		}
 
-		private void OnUseCertifcateClick(object sender, RoutedEventArgs e)
+		private void OnUseCertificateClick(object sender, RoutedEventArgs e)
 		{
 			LoadData();
 		}
 
-		private void OnAlwaysUseCertifcateClick(object sender, RoutedEventArgs e)
+		private void OnAlwaysUseCertificateClick(object sender, RoutedEventArgs e)
 		{
 			// This takes precedence over LastUsedCertificate on later runs once the settings are
 			// saved.
@@ -734,7 +734,7 @@ namespace R75Viewer
 			LoadData();
 		}
 
-		private void OnChooseCertifcateClick(object sender, RoutedEventArgs e)
+		private void OnChooseCertificateClick(object sender, RoutedEventArgs e)
 		{
 			X509Store store = new X509Store(StoreLocation.CurrentUser);
 			store.Open(OpenFlags.ReadOnly);

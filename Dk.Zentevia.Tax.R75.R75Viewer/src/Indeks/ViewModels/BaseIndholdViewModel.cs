@@ -104,8 +104,8 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.Indeks.ViewModels
         /// </summary>
         private static bool? ResolveValgtConsideringNullable(BaseIndholdViewModel viewModel)
         {
-            var asIndeholdViewModel = viewModel as IndholdViewModel;
-            if (asIndeholdViewModel != null) return asIndeholdViewModel.Valgt;
+            var asIndholdViewModel = viewModel as IndholdViewModel;
+            if (asIndholdViewModel != null) return asIndholdViewModel.Valgt;
             var asSekvensViewModel = viewModel as SekvensViewModel;
             if (asSekvensViewModel != null) return asSekvensViewModel.Valgt;
 
@@ -114,8 +114,8 @@ namespace Dk.Zentevia.Tax.R75.R75Viewer.Indeks.ViewModels
 
         private static bool HasSameStateAs(BaseIndholdViewModel viewModel, bool state)
         {   // IndholdViewModel or SekvensViewModel
-            var asIndeholdViewModel = viewModel as IndholdViewModel;
-            if (asIndeholdViewModel != null) return asIndeholdViewModel.Valgt == state;
+            var asIndholdViewModel = viewModel as IndholdViewModel;
+            if (asIndholdViewModel != null) return asIndholdViewModel.Valgt == state;
             var asSekvensViewModel = viewModel as SekvensViewModel;
             if (asSekvensViewModel != null) return asSekvensViewModel.Valgt == state;
             throw new InvalidOperationException("BaseIndholdViewModel unexpected subclass GetType");
